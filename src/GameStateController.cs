@@ -1497,7 +1497,7 @@ public class GameStateController : MonoBehaviour
 		NotificationCenter.DefaultCenter().PostNotification(this, "ShowStatusDialog", obj);
 		NotificationCenter.DefaultCenter().PostNotification(this, "PlayInAppSound");
 		NotificationCenter.DefaultCenter().PostNotification(this, "InAppEvent", coins);
-		GameState gameState = Utility.PrepareGameState();
+		json gameState = Utility.PrepareGameState();
 		string data = gameState.stringify();
 		Utility.SaveGameLocally(data);
 		Debug.Log("--------success");
