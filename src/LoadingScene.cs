@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.IO;
 
 /// <summary>
 /// Sits beside NetworkHandler in the loading scene. It starts the config request, and opens the
@@ -23,6 +24,11 @@ public class LoadingScene : MonoBehaviour
 	{
 		PlayerPrefs.SetInt("isLoadingActive", 1);
 		PlayerPrefs.Save();
+		// GameDataLoading reads the pending purchases file, which only a purchase writes, so a
+		// first launch starts it empty.
+		string inappPath = Utility.GetDocumentPath("inapp.txt");
+		if(!File.Exists(inappPath))
+			File.WriteAllText(inappPath, string.Empty);
 		NotificationCenter.DefaultCenter().AddObserver(this, "LoadGameScene");
 		networkHandler = (NetworkHandler)gameObject.GetComponent("NetworkHandler");
 		if(Application.internetReachability != NetworkReachability.NotReachable)
