@@ -712,8 +712,18 @@ public class NetworkHandler : MonoBehaviour
 		
 	}
 		
+	// The transaction holds the product id, the transaction id and the Base64 receipt, in that
+	// order, as EventScheduler builds it.
 	public virtual void VerifyInAppPurchaseRequest(UnityScript.Lang.Array transaction)
 	{
+		if (Constants.DEBUG)
+		{
+			Debug.Log("Network- VerifyInAppPurchaseRequest");
+		}
+		
+		string url = RuntimeServices.op_Addition(Constants.BASE_URL, "/state");
+		string param = "{\"method\":\"verifyInAppPurchase\",\"inAppIdentifier\":\"" + transaction[0] + "\",\"transactionId\":\"" + transaction[1] + "\",\"receipt\":\"" + transaction[2] + "\",\"gameType\":\"" + Utility.GetGameType() + "\"}";
+		StartCoroutine(FetchVerifyInAppRoutine(url, param));
 	}
 	
 	public virtual IEnumerator FetchVerifyInAppRoutine(string url,string param)

@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameServerStub;
 using UnityEngine;
 using Xunit;
 
@@ -13,19 +16,26 @@ public abstract class EngineTest : IDisposable
 {
 	protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "coin-pusher-tests", Guid.NewGuid().ToString("N"));
 
+	/// <summary>The game's static fields as they start, put back before each test.</summary>
+	static readonly (FieldInfo field, object value)[] statics = typeof(GameStateController).Assembly.GetTypes()
+		.Where(t => !t.IsGenericTypeDefinition)
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
 	protected EngineTest()
 	{
 		// Reset destroys every object, so the lazy singletons that test "== null" are made again.
 		Engine.Reset();
+		ResetStatics();
 		Application.persistentDataPath = dataFolder;
-		GameStateController.gameStateController = null;
-		DailyChallengeController.dailyChallengeController = null;
-		JsonParser.haveCatchDone = false;
-		Constants.DEBUG = false;
-		GameConfiguration.gameType = string.Empty;
 	}
 
-	public void Dispose()
+	protected static void ResetStatics()
+	{
+		foreach (var (field, value) in statics) field.SetValue(null, value);
+	}
+
+	public virtual void Dispose()
 	{
 		Engine.Reset();
 		if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
@@ -54,5 +64,84 @@ public class Recorder : MonoBehaviour
 		calls.Add("Slow:start");
 		yield return new WaitForSeconds(1);
 		calls.Add("Slow:end@" + Time.time);
+	}
+}
+
+/// <summary>A test that runs the game the way the start does: the server stand-in on a loopback
+/// port, the host's scenes and commands, and the game's log captured.</summary>
+public abstract class HostTest : EngineTest
+{
+	static readonly System.Random ports = new System.Random();
+	protected readonly string serverFolder = Path.Combine(Path.GetTempPath(), "coin-pusher-tests", Guid.NewGuid().ToString("N"));
+	protected readonly StringWriter log = new StringWriter();
+	readonly TextWriter console = Console.Out;
+	protected GameServer server;
+	protected string serverUrl;
+	protected GameHost host;
+
+	protected HostTest()
+	{
+		Directory.CreateDirectory(serverFolder);
+		foreach (string file in Directory.GetFiles(GameServer.DefaultDataFolder)) File.Copy(file, Path.Combine(serverFolder, Path.GetFileName(file)));
+		Console.SetOut(log);
+	}
+
+	/// <summary>Changes the server's config or metadata file by a text replacement.</summary>
+	protected void EditServerFile(string file, string from, string to)
+	{
+		string path = Path.Combine(serverFolder, file);
+		string text = File.ReadAllText(path);
+		Assert.Contains(from, text);
+		File.WriteAllText(path, text.Replace(from, to));
+	}
+
+	/// <summary>Starts the server stand-in, then the host on the test's data folder.</summary>
+	protected void Start()
+	{
+		for (int tries = 0; server == null; tries++)
+		{
+			serverUrl = "http://127.0.0.1:" + ports.Next(20000, 60000) + "/";
+			try { server = new GameServer(serverUrl, serverFolder); }
+			catch (Exception) when (tries < 10) { }
+		}
+		host = new GameHost(serverUrl, dataFolder);
+	}
+
+	/// <summary>Starts the game and plays: the loading scene, the welcome popup, Continue.</summary>
+	protected void StartPlaying()
+	{
+		Start();
+		Run("wait 3", "click Continue", "wait 1");
+	}
+
+	/// <summary>Ends the game as the process would end, and starts it again on the same data.</summary>
+	protected void Restart(params string[] firstCommands)
+	{
+		Engine.Reset();
+		ResetStatics();
+		host = new GameHost(serverUrl, dataFolder);
+		Run(firstCommands);
+	}
+
+	protected string Run(params string[] commands)
+	{
+		return string.Concat(commands.Select(c => host.Command(c)));
+	}
+
+	/// <summary>The text of the active label whose path ends in the given path.</summary>
+	protected string Label(string path)
+	{
+		string line = Run("screen").Split('\n').FirstOrDefault(l => l.StartsWith("label ") && l.Contains("/" + path + ": "));
+		return line?.Substring(line.IndexOf(": ") + 2);
+	}
+
+	protected GameStateController Game { get { return GameStateController.GetGameStateController(); } }
+
+	public override void Dispose()
+	{
+		Console.SetOut(console);
+		server?.Stop();
+		base.Dispose();
+		if (Directory.Exists(serverFolder)) Directory.Delete(serverFolder, true);
 	}
 }

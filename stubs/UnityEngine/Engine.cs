@@ -47,6 +47,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Time.time = 0;
 			Input.Clear();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Resources.assets.Clear();
 			PlayerPrefs.Load();
 		}
