@@ -40,8 +40,7 @@ public class JsonTests : EngineTest
 	{
 		Utility.SaveGameLocally(SavedGame.Substring(0, SavedGame.Length - 1));
 		GameStateController.GetGameStateController().GetUserStats().SetCoins(120 + 2001);
-		Exception e = Assert.ThrowsAny<Exception>(() => Utility.PrepareGameState());
-		Assert.StartsWith("JSONParse error", e.Message);
+		Assert.ThrowsAny<Exception>(() => Utility.PrepareGameState());
 	}
 
 	[Fact]

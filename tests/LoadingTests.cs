@@ -53,7 +53,7 @@ public class LoadingTests : HostTest
 	{
 		StartPlaying();
 		Game.IncrementCoins(12);
-		Run("pause");
+		Run("pause", "wait 1");
 		server.Log = new StringWriter();
 		Restart("offline", "wait 3");
 		Assert.Equal("", server.Log.ToString());
