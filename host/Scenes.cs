@@ -269,6 +269,8 @@ public static class Scenes
 		prizeCounts.btnArray = redemption.Select(b => b.AddComponent<UISprite>()).ToArray();
 		prizeCounts.prizeButtons = redemption;
 		Holder<CabinetSounds>(controllers, cabinet, typeof(AudioSource));
+		// The scene's instance hears RedeemPrize before any prize is rolled.
+		PrizeGenerationController.prizeGenerationController = Holder<PrizeGenerationController>(controllers, controllers);
 		Holder<SoundController>(controllers, controllers, typeof(AudioSource));
 		Holder<MusicController>(controllers, controllers, typeof(AudioSource));
 		Script<ShakeUI>(Shared("shake", controllers, true, typeof(AudioSource)), hud);

@@ -98,13 +98,32 @@ public abstract class HostTest : EngineTest
 	/// <summary>Starts the server stand-in, then the host on the test's data folder.</summary>
 	protected void Start()
 	{
+		StartServer();
+		host = new GameHost(serverUrl, dataFolder);
+	}
+
+	void StartServer()
+	{
 		for (int tries = 0; server == null; tries++)
 		{
 			serverUrl = "http://127.0.0.1:" + ports.Next(20000, 60000) + "/";
 			try { server = new GameServer(serverUrl, serverFolder); }
 			catch (Exception) when (tries < 10) { }
 		}
-		host = new GameHost(serverUrl, dataFolder);
+	}
+
+	/// <summary>Saves a game state for this data folder's device to the server, as a save from
+	/// an earlier session: user stats, prizes and table items (JSON fields of the player object).</summary>
+	protected void SavePlayer(string stats, string prizes = "", string table = "", string extra = "")
+	{
+		StartServer();
+		Directory.CreateDirectory(dataFolder);
+		string device = Utility.GetDeviceId();
+		string player = "{\"deviceId\":\"" + device + "\",\"isNewUser\":0,\"userStats\":{" + stats + "},\"prizes\":[" + prizes
+			+ "],\"tableState\":[" + table + "]" + extra + "}";
+		string answer = server.Answer("{\"method\":\"saveGameStats\",\"deviceId\":\"" + device + "\",\"bodyParams\":{\"gameState\":"
+			+ System.Text.Json.JsonSerializer.Serialize("{\"player\":" + player + "}") + "}}");
+		Assert.Contains("\"status\":2000", answer);
 	}
 
 	/// <summary>Starts the game and plays: the loading scene, the welcome popup, Continue.</summary>
