@@ -223,6 +223,7 @@ public static class Scenes
 
 		hudScript.WallBtn = ButtonOf("HUD/ActivateWallCoin");
 		hudScript.leaderBoardBtn = buttons["HUD/Leaderboard"];
+		hudScript.leaderBoardBtn.SetActive(false); // hidden until ActivateLeaderboard shows it from level 5
 		Script<CoinGenerationController>(camera, welcome).continueBtn = ButtonOf("welcomePopup/Continue");
 		Script<DropCoins>(camera, hud);
 		Script<EventScheduler>(camera, camera);
