@@ -167,7 +167,7 @@ public class GameStateController : MonoBehaviour
 
 	public virtual int GetOfflineCoinRegenInterval()
 	{
-		return 60;
+		return offlineCoinRegenInterval;
 	}
 
 	public virtual int GetOfflinePrizeRedeemMsgInterval()
