@@ -1,0 +1,97 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Play jobs through the start: drops, the bank, regen, the basket, gutters, restore.</summary>
+public class PlayTests : HostTest
+{
+	/// <summary>Starts and plays a saved game the server holds for this device: its user stats and table.</summary>
+	void StartSaved(string userStats, string tableState = "")
+	{
+		Start();
+		string device = Utility.GetDeviceId();
+		string player = "{\"player\":{\"deviceId\":\"" + device + "\",\"userStats\":{" + userStats + "},\"tableState\":[" + tableState + "],\"prizes\":[]}}";
+		server.Answer("{\"method\":\"saveGameStats\",\"deviceId\":\"" + device + "\",\"bodyParams\":{\"gameState\":" + JsonSerializer.Serialize(player) + "}}");
+		Run("wait 3", "click Continue", "wait 1");
+	}
+
+	static string Item(int type, int itemType, int subType, float z)
+	{
+		return "{\"px\":0,\"py\":0.6,\"pz\":" + z + ",\"rx\":270,\"ry\":0,\"rz\":0,\"type\":" + type + ",\"itemType\":" + itemType + ",\"subType\":" + subType + "}";
+	}
+
+	static int[] Stars()
+	{
+		return GameObject.FindGameObjectWithTag("MainCamera").GetComponent<DropCoins>().starsArray.Select(s => s.depth).ToArray();
+	}
+
+	static string[] Items(string screen) { return screen.Split('\n').Where(l => l.StartsWith("item ")).ToArray(); }
+
+	[Fact]
+	public void TapsDropCoinsWhileStarsLastAndEveryThirdIsSilver()
+	{
+		StartSaved("\"coins\":30,\"level\":1,\"basicToSilverRate\":3");
+		Run("tap 0 -4", "wait 0.1");
+		Assert.Equal(new[] { "item Coins coin (0.00, 0.60, -4.00)" }, Items(Run("screen")));
+		Assert.Equal("29", Label("HUD/coinBank"));
+		Assert.Equal(new[] { 2, 2, 2, -2 }, Stars());
+
+		Run("tap 0 2", "wait 0.1");
+		Assert.Single(Items(Run("screen")));
+
+		Run("tap 1 -4", "wait 0.1", "tap -1 -4", "wait 0.1", "tap 2 -5", "wait 0.1", "tap -2 -5", "wait 0.1");
+		string[] items = Items(Run("screen"));
+		Assert.Equal(4, items.Length);
+		Assert.Equal("item SpecialCoins silvercoin (-1.00, 0.60, -4.00)", items[2]);
+		Assert.Equal("26", Label("HUD/coinBank"));
+		Assert.Equal(new[] { -2, -2, -2, -2 }, Stars());
+
+		Run("wait 3", "tap -2 -5", "wait 0.1");
+		Assert.Equal(5, Items(Run("screen")).Length);
+		Assert.Equal("25", Label("HUD/coinBank"));
+	}
+
+	[Fact]
+	public void AnEmptyBankOpensTheBankPopupWithItsButtons()
+	{
+		StartSaved("\"coins\":0,\"level\":1");
+		string screen = Run("tap 0 -4", "wait 1.1", "screen");
+		Assert.Contains("panel UI Root/Anchor/CoinBankPopup", screen);
+		Assert.DoesNotContain("panel UI Root/Anchor/HUD", screen);
+		Assert.Empty(Items(screen));
+		Assert.Matches("^00:2[0-9]$", Label("CoinBankPopup/timer"));
+
+		screen = Run("click CoinBankPopup/Buy", "screen");
+		Assert.Contains("panel UI Root/Anchor/CoinShop", screen);
+		Assert.DoesNotContain("CoinBankPopup", screen);
+		screen = Run("click CoinShop/close-btn", "tap 0 -4", "wait 0.1", "click CoinBankPopup/Free", "screen");
+		Assert.Contains("panel UI Root/Anchor/FreeCoins", screen);
+		Assert.DoesNotContain("CoinBankPopup", screen);
+		screen = Run("click FreeCoins/close-btn", "tap 0 -4", "wait 0.1", "click CoinBankPopup/close-btn", "screen");
+		Assert.Contains("panel UI Root/Anchor/HUD", screen);
+		Assert.DoesNotContain("CoinBankPopup", screen);
+		Assert.True(GameStateController.isGameRunning);
+	}
+
+	[Fact]
+	public void OnlineTimerAddsACoinEachIntervalUpToTheLimit()
+	{
+		EditServerFile("config.json", "\"onlineCoinRegenInterval\": 30", "\"onlineCoinRegenInterval\": 10");
+		StartSaved("\"coins\":33,\"level\":1");
+		var seen = Enumerable.Range(0, 60).Select(i => (bank: Run("wait 0.5") + Label("HUD/coinBank"), timer: Label("HUD/coinTimer"))).ToList();
+		Assert.Equal(new[] { "33", "34", "35" }, seen.Select(s => s.bank).Distinct());
+		foreach (string bank in new[] { "33", "34" })
+		{
+			int[] timers = seen.Where(s => s.bank == bank).Select(s => int.Parse(s.timer)).ToArray();
+			Assert.All(timers, t => Assert.InRange(t, 1, 10));
+			Assert.Equal(timers.OrderByDescending(t => t), timers);
+			Assert.True(timers.First() > timers.Last());
+		}
+		Assert.InRange(seen.Count(s => s.bank == "34"), 16, 24);
+		Assert.All(seen.Where(s => s.bank == "35"), s => Assert.Equal("", s.timer));
+		Run("wait 15");
+		Assert.Equal("35", Label("HUD/coinBank"));
+	}
+}
