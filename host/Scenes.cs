@@ -276,6 +276,8 @@ public static class Scenes
 		Holder<ArrowsAnimations>(controllers, hud);
 		End();
 		for (int i = 0; i < specialCoinSprites.Length; i++) popupController.specialCoinPopupList[i].spriteName = specialCoinSprites[i];
+		// The popups' sprites start hidden: the controller lights the one it shows.
+		foreach (UISprite sprite in popupController.specialCoinPopupList.Concat(popupController.popupList.Select(p => p.GetComponent<UISprite>()))) sprite.enabled = false;
 	}
 
 	static void Trigger(string name, Vector3 position, params Type[] components)

@@ -94,4 +94,32 @@ public class PlayTests : HostTest
 		Run("wait 15");
 		Assert.Equal("35", Label("HUD/coinBank"));
 	}
+
+	[Fact]
+	public void ItemsEnteringTheBasketPayAndLeaveTheTable()
+	{
+		StartSaved("\"coins\":20,\"xp\":0,\"level\":1", string.Join(",", Item(1, 1, 0, 5), Item(1, 1, 0, 4.5f), Item(2, 101, 1, 3), Item(3, 4, 0, 2)));
+		var popups = GameObject.Find("PopupController").GetComponent<PopupController>();
+		string[] items = Items(Run("fall basket 2", "wait 0.1", "screen"));
+		Assert.Equal(new[] { "item Prizes prize (0.00, 0.60, 3.00)", "item SpecialCoins xp15coin (0.00, 0.60, 2.00)" }, items);
+		Assert.Equal("22", Label("HUD/coinBank"));
+		Assert.Equal("2/25", Label("HUD/xp"));
+		Assert.Equal(2, Game.GetBasketCoins());
+		Assert.Equal(2, GameStateController.coinsPool.Count);
+		Assert.Equal(-0.7f, popups.popup.transform.position.y);
+		Assert.Equal(new[] { false, true, false, false }, popups.popupList.Select(p => p.GetComponent<UISprite>().enabled));
+
+		Run("fall basket", "wait 0.1");
+		Assert.Equal(1, Game.GetPrizeItem("101,1").GetCount());
+		Assert.Equal(0, Game.GetPrizeOnTableCount());
+		Assert.Equal("7/25", Label("HUD/xp"));
+		Assert.Null(GameObject.Find("prize"));
+
+		Assert.Empty(Items(Run("fall basket", "wait 0.1", "screen")));
+		Assert.Equal("22/25", Label("HUD/xp"));
+		Assert.Equal("22", Label("HUD/coinBank"));
+		Assert.Equal(1, ((UnityScript.Lang.Array)SpecialCoinGenerationController.specialCoinsPool[Constants.XP15_COIN]).length);
+		Assert.Equal(new[] { 2 }, Enumerable.Range(0, 12).Where(i => popups.specialCoinPopupList[i].enabled));
+		Assert.Equal(2, Game.GetBasketCoins());
+	}
 }
