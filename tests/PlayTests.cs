@@ -122,4 +122,46 @@ public class PlayTests : HostTest
 		Assert.Equal(new[] { 2 }, Enumerable.Range(0, 12).Where(i => popups.specialCoinPopupList[i].enabled));
 		Assert.Equal(2, Game.GetBasketCoins());
 	}
+
+	[Fact]
+	public void GuttersFillTheShakeMeterAndTheSpaceBasketReturnsItemsUnpaid()
+	{
+		StartSaved("\"coins\":20,\"xp\":0,\"level\":1", string.Join(",", Item(1, 1, 0, 5), Item(1, 1, 0, 4.5f), Item(1, 1, 0, 4),
+			Item(2, 101, 1, 3), Item(3, 2, 0, 2), Item(1, 1, 0, 1)));
+		UIFilledSprite meter = GameObject.Find("shake").GetComponent<ShakeUI>().shakeSprite[0];
+		Run("fall gutter_left 2", "wait 0.1", "fall gutter_right", "wait 0.1");
+		Assert.Equal(3, Items(Run("screen")).Length);
+		Assert.Equal(0.06f, meter.fillAmount, 5);
+		Assert.Equal(0.06f, Game.GetUserStats().GetShakePoints(), 5);
+		Assert.Equal((2, 1), (Game.GetLeftGutterCoins(), Game.GetRightGutterCoins()));
+		Assert.Equal(3, GameStateController.coinsPool.Count);
+
+		Assert.Empty(Items(Run("fall SpaceBasket 3", "wait 0.1", "screen")));
+		Assert.Equal("20", Label("HUD/coinBank"));
+		Assert.Equal("0/25", Label("HUD/xp"));
+		Assert.Equal(0.06f, meter.fillAmount, 5);
+		Assert.Null(Game.GetPrizeItem("101,1"));
+		Assert.Equal(0, Game.GetPrizeOnTableCount());
+		Assert.Equal(4, GameStateController.coinsPool.Count);
+		Assert.Equal(1, ((UnityScript.Lang.Array)SpecialCoinGenerationController.specialCoinsPool[Constants.SILVER_COIN]).length);
+		Assert.Equal(0, Game.GetBasketCoins());
+	}
+
+	[Fact]
+	public void TheSavedTableIsRebuiltAtTheNextLaunch()
+	{
+		// A coin banked first puts the local save ahead of the server's, whether or not its upload lands first.
+		StartSaved("\"coins\":20,\"level\":1,\"basicToSilverRate\":2", Item(1, 1, 0, 5) + "," + Item(2, 101, 2, 3));
+		string[] before = Items(Run("fall basket", "tap 1 -4", "wait 0.1", "tap -1 -5", "wait 0.1", "screen"));
+		Assert.Equal(3, before.Length);
+		Run("pause");
+		Restart("wait 3", "click Continue", "wait 1");
+		Assert.Equal(before.OrderBy(i => i), Items(Run("screen")).OrderBy(i => i));
+		Assert.Equal(3, Game.GetTableState().Count);
+		Assert.Equal(1, Game.GetPrizeOnTableCount());
+		Assert.Equal("19", Label("HUD/coinBank"));
+		Run("fall basket 3", "wait 0.1");
+		Assert.Equal(1, Game.GetPrizeItem("101,2").GetCount());
+		Assert.Equal("9/25", Label("HUD/xp"));
+	}
 }
