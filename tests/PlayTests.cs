@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using UnityEngine;
@@ -43,7 +42,7 @@ public class PlayTests : HostTest
 
 		Run("tap 1 -4", "wait 0.1", "tap -1 -4", "wait 0.1", "tap 2 -5", "wait 0.1", "tap -2 -5", "wait 0.1");
 		string[] items = Items(Run("screen"));
-		Assert.Equal(4, items.Length);
+		Assert.Equal(new[] { "coin", "coin", "silvercoin", "coin" }, items.Select(i => i.Split(' ')[2]));
 		Assert.Equal("item SpecialCoins silvercoin (-1.00, 0.60, -4.00)", items[2]);
 		Assert.Equal("26", Label("HUD/coinBank"));
 		Assert.Equal(new[] { -2, -2, -2, -2 }, Stars());
@@ -114,6 +113,7 @@ public class PlayTests : HostTest
 		Assert.Equal(0, Game.GetPrizeOnTableCount());
 		Assert.Equal("7/25", Label("HUD/xp"));
 		Assert.Null(GameObject.Find("prize"));
+		Assert.Equal(0.5f, popups.prizePopup.transform.position.y);
 
 		Assert.Empty(Items(Run("fall basket", "wait 0.1", "screen")));
 		Assert.Equal("22/25", Label("HUD/xp"));
