@@ -275,7 +275,12 @@ public static class Scenes
 		Holder<HudPanel>(controllers, hud);
 		Holder<ArrowsAnimations>(controllers, hud);
 		End();
-		for (int i = 0; i < specialCoinSprites.Length; i++) popupController.specialCoinPopupList[i].spriteName = specialCoinSprites[i];
+		// The special coin popup shows no coin until one enters the basket.
+		for (int i = 0; i < specialCoinSprites.Length; i++)
+		{
+			popupController.specialCoinPopupList[i].spriteName = specialCoinSprites[i];
+			popupController.specialCoinPopupList[i].enabled = false;
+		}
 	}
 
 	static void Trigger(string name, Vector3 position, params Type[] components)

@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Rewards, special coins, walls, level-up and shake, run through the start's commands.</summary>
+public class SpecialCoinTests : HostTest
+{
+	/// <summary>The table items with that tag that the screen shows, by name.</summary>
+	string[] Items(string tag)
+	{
+		return Run("screen").Split('\n').Where(l => l.StartsWith("item " + tag + " ")).Select(l => l.Split(' ')[2]).ToArray();
+	}
+
+	/// <summary>Taps one coin onto the table at each x, in front of the drop line, and lets them land.</summary>
+	void Drop(float z, params float[] xs)
+	{
+		Run("wait 3");
+		foreach (float x in xs) Run("tap " + x + " " + z);
+		Run("wait 1");
+	}
+
+	/// <summary>Puts a special coin on the table through the game's own generator and lets it land.</summary>
+	void Spawn(string key)
+	{
+		SpecialCoinGenerationController.GetSpecialCoinGenerationController().GenerateSpecialCoin(key, new Vector3(0, 1, 3));
+		Run("wait 1");
+	}
+
+	/// <summary>Saves the game's own state on the server with these table items, XP and level, then
+	/// relaunches on it.</summary>
+	void Relaunch(string items, int xp, int level)
+	{
+		string state = Utility.PrepareGameState().stringify().Replace("\"tableState\":[]", "\"tableState\":[" + items + "]")
+			.Replace("\"xp\":0,\"level\":1,", "\"xp\":" + xp + ",\"level\":" + level + ",");
+		server.Answer("{\"method\":\"saveGameStats\",\"deviceId\":\"" + Utility.GetDeviceId() + "\",\"bodyParams\":{\"gameState\":" + state + "}}");
+		Restart("wait 3", "click Continue", "wait 1");
+	}
+
+	static List<Vector3> Forces(string tag)
+	{
+		return GameObject.FindGameObjectsWithTag(tag).SelectMany(o => o.GetComponent<Rigidbody>().forces).ToList();
+	}
+
+	int Count(string text) { return log.ToString().Split('\n').Count(l => l.Contains(text)); }
+
+	[Fact]
+	public void CoinPopupsRollPrizesAndSpecialCoinsByTheConfigOdds()
+	{
+		EditServerFile("config.json", "\"singleCoin\": {\"spawnProbability\": 10, \"prizeRewardProbability\": 50}", "\"singleCoin\": {\"spawnProbability\": 100, \"prizeRewardProbability\": 100}");
+		EditServerFile("config.json", "\"doubleCoin\": {\"spawnProbability\": 20, \"prizeRewardProbability\": 50}", "\"doubleCoin\": {\"spawnProbability\": 100, \"prizeRewardProbability\": 0}");
+		EditServerFile("config.json", "\"TripleCoin\": {\"spawnProbability\": 30", "\"TripleCoin\": {\"spawnProbability\": 0");
+		EditServerFile("config.json", "\"SilverCoin\": 20", "\"SilverCoin\": 100");
+		StartPlaying();
+		// Two prizes already lie on the table, behind the drop line; level 2 leaves room for the XP
+		// this test collects.
+		Relaunch("{\"px\":-1,\"py\":0.6,\"pz\":-6,\"type\":2,\"itemType\":101,\"subType\":1,\"itemId\":11},"
+			+ "{\"px\":1,\"py\":0.6,\"pz\":-6,\"type\":2,\"itemType\":102,\"subType\":1,\"itemId\":21}", 25, 2);
+		Assert.Equal(2, Items("Prizes").Length);
+
+		// One coin: the roll is a prize, but no third prize is put on the table.
+		Drop(-4, 0);
+		Run("fall basket 1", "wait 4");
+		Assert.Equal(2, Items("Prizes").Length);
+
+		// Once the two are collected, the next single-coin popup puts a prize on the table.
+		Drop(-4, 0);
+		Run("fall basket 3", "wait 2");
+		Assert.Empty(Items("Prizes"));
+		Assert.True(Game.GetPrizes().ContainsKey("101,1") && Game.GetPrizes().ContainsKey("102,1"));
+		Run("wait 2");
+		Assert.Single(Items("Prizes"));
+
+		// Two coins: a special coin; the first ever is the Kiip coin, the next one comes by the odds.
+		Drop(-4, -1, 1);
+		Run("fall basket 3", "wait 4");
+		Assert.Empty(Items("Prizes"));
+		Assert.Equal(new[] { "bonuscoin" }, Items("SpecialCoins"));
+		Drop(-4, -1, 1);
+		Run("fall basket 3", "wait 4");
+		Assert.Equal(new[] { "silvercoin" }, Items("SpecialCoins"));
+
+		// Three coins with no spawn odds: nothing.
+		Drop(-4, -1, 0, 1);
+		Run("fall basket 4", "wait 4");
+		Assert.Empty(Items("SpecialCoins").Concat(Items("Prizes")));
+
+		// Four coins in one popup are a coin attack: a prize and a special coin at once, and no
+		// second roll when the popup closes.
+		Drop(-4, -1.5f, -0.5f, 0.5f, 1.5f);
+		Run("fall basket 4", "wait 0.1");
+		Assert.Single(Items("Prizes"));
+		Assert.Equal(new[] { "silvercoin" }, Items("SpecialCoins"));
+		Run("wait 4");
+		Assert.Single(Items("Prizes"));
+		Assert.Single(Items("SpecialCoins"));
+	}
+
+	[Fact]
+	public void SpecialCoinsInTheBasketApplyTheirEffectsAndGoBackToTheirPools()
+	{
+		EditServerFile("config.json", "\"singleCoin\": {\"spawnProbability\": 10", "\"singleCoin\": {\"spawnProbability\": 0");
+		StartPlaying();
+		UserStats stats = Game.GetUserStats();
+		var effects = new (string key, Action check)[]
+		{
+			("2,0", () => Assert.Equal(("32", "2/25"), (Label("HUD/coinBank"), Label("HUD/xp")))),
+			("4,0", () => Assert.Equal((32, 17), (stats.GetCoins(), stats.GetXp()))),
+			("9,0", () => Assert.Equal(3, stats.GetSlotCards())),
+			("13,0", () => Assert.Contains("Kiip: saveMoment Kiip Donut Bank", log.ToString())),
+			("10,0", () => Assert.Equal(15, Items("Coins").Length)),
+			("12,0", () => Assert.Equal(25, Items("Coins").Length)),
+		};
+		foreach (var (key, check) in effects)
+		{
+			Spawn(key);
+			Run("fall basket 1", "wait 1");
+			check();
+			Assert.Equal(1, ((UnityScript.Lang.Array)SpecialCoinGenerationController.specialCoinsPool[key]).length);
+			Assert.Equal(key == "12,0" ? new[] { "giantcoin" } : new string[0], Items("SpecialCoins"));
+		}
+		// The red coin's giant coin shook the table when it landed: every coin was pushed.
+		Assert.Equal(2, Count("Handheld.Vibrate"));
+		Assert.All(GameObject.FindGameObjectsWithTag("Coins"), c => Assert.Contains(c.GetComponent<Rigidbody>().forces, f => f.z == 400 * 1.3f));
+
+		// The bucket: the gutters glow and pay as the basket until its time ends.
+		GuttersGlow[] gutters = { GameObject.Find("gutter_left").GetComponent<GuttersGlow>(), GameObject.Find("gutter_right").GetComponent<GuttersGlow>() };
+		Spawn("7,0");
+		Run("fall basket 1", "wait 1");
+		Assert.All(gutters, g => Assert.True(g.bucketFlag));
+		int coins = stats.GetCoins();
+		Run("fall gutter_left 1");
+		Assert.Equal((coins + 1, 1f), (stats.GetCoins(), Game.GetBasketCoins()));
+		Run("wait 20");
+		Assert.All(gutters, g => Assert.False(g.bucketFlag));
+		coins = stats.GetCoins();
+		Run("fall gutter_right 1");
+		Assert.Equal((coins, 0.02f), (stats.GetCoins(), stats.GetShakePoints()));
+
+		// The lucky coin's popup steps through five coins and applies the one it stops on.
+		UISprite[] popup = GameObject.Find("PopupController").GetComponent<PopupController>().specialCoinPopupList;
+		var shown = new List<string>();
+		(int xp, int wall, int table) before = (stats.GetXp(), stats.GetWallCoinCount(), Items("Coins").Length);
+		Spawn("8,0");
+		Run("fall basket 1");
+		for (int i = 0; i < 50; i++, Run("wait 0.05"))
+		{
+			string on = string.Join(",", popup.Where(s => s.enabled).Select(s => s.spriteName));
+			if (shown.LastOrDefault() != on) shown.Add(on);
+		}
+		Assert.Equal(6, shown.Count);
+		Assert.Equal("luckycoin", shown[0]);
+		Assert.Equal(new[] { "bonuscoin", "bucketcoin", "coinshower", "wallcoin", "xpbonus" }, shown.Skip(1).OrderBy(s => s));
+		(int, int, int) after = (stats.GetXp(), stats.GetWallCoinCount(), Items("Coins").Length);
+		switch (shown.Last())
+		{
+			case "bonuscoin": Assert.Equal((before.xp + 2, before.wall, before.table), after); break;
+			case "xpbonus": Assert.Equal((before.xp + 30, before.wall, before.table), after); break;
+			case "wallcoin": Assert.Equal((before.xp, before.wall + 1, before.table), after); break;
+			case "coinshower": Assert.Equal((before.xp, before.wall, before.table + 15), after); break;
+			case "bucketcoin": Assert.True(Game.GetIsBucketCoinActive()); break;
+		}
+	}
+}
