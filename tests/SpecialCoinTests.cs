@@ -162,4 +162,89 @@ public class SpecialCoinTests : HostTest
 			case "bucketcoin": Assert.True(Game.GetIsBucketCoinActive()); break;
 		}
 	}
+
+	[Fact]
+	public void TheWallButtonSpendsAChargeToRaiseTheWallsForTheWallTime()
+	{
+		StartPlaying();
+		Run("click HUD/ActivateWallCoin", "wait 1");
+		Assert.DoesNotContain("Animation Walls", log.ToString());
+		Assert.Equal("0", Label("HUD/wallcount"));
+
+		for (int i = 0; i < 2; i++)
+		{
+			Spawn("11,0");
+			Run("fall basket 1", "wait 1");
+		}
+		Assert.Equal("2", Label("HUD/wallcount"));
+		Run("click HUD/ActivateWallCoin", "wait 1");
+		Assert.Equal("1", Label("HUD/wallcount"));
+		foreach (int i in new[] { 1, 2, 3 }) Assert.Contains("Animation Walls" + i + ": up" + i, log.ToString());
+		// While the walls are up another click keeps the charge.
+		Run("click HUD/ActivateWallCoin", "wait 27");
+		Assert.Equal("1", Label("HUD/wallcount"));
+		Assert.DoesNotContain("down1", log.ToString());
+		Run("wait 3");
+		foreach (int i in new[] { 1, 2, 3 }) Assert.Contains("Animation Walls" + i + ": down" + i, log.ToString());
+		Assert.Equal(1, Count("Animation Walls1: up1"));
+	}
+
+	[Fact]
+	public void XpReachingTheLevelsNeedShowsTheLevelUpPopupAndItsButtonGivesTheReward()
+	{
+		StartPlaying();
+		// Each 45 XP coin reaches the next level: 25, 65, 115, then 175 at level 4, whose next level
+		// is generated.
+		var steps = new (string coin, Action reward)[]
+		{
+			("GIANT DONUT", () => Assert.Equal("10 coins, giantcoin", Items("Coins").Length + " coins, " + string.Join(",", Items("SpecialCoins")))),
+			("WALL DONUT", () => Assert.Equal("1", Label("HUD/wallcount"))),
+			("SHOWER DONUT", () => Assert.Equal(25, Items("Coins").Length)),
+			("SILVER DONUT", () => Assert.Equal("182/259", Label("HUD/xp"))),
+		};
+		for (int level = 2; level <= 5; level++)
+		{
+			Spawn("6,0");
+			Run("fall basket 1", "wait 1");
+			string screen = Run("screen");
+			Assert.Contains("panel UI Root/Anchor/Levelup", screen);
+			Assert.DoesNotContain("panel UI Root/Anchor/HUD", screen);
+			Assert.Equal(steps[level - 2].coin, Label("Levelup/coinLbl"));
+			Assert.Equal(level - 1, Count("Amplitude: logEvent Level Up"));
+			Run("click Levelup/LevelupBtn", "wait 3");
+			Assert.Equal("level : " + level, Label("HUD/level"));
+			steps[level - 2].reward();
+		}
+		Assert.Equal(175 + 84, MetaDataController.GetMetaDataController().GetLevelMetaData(5).GetRequiredXp());
+	}
+
+	[Fact]
+	public void TheShakeButtonOrAStrongShakePushesTheItemsOnceTheMeterIsFullEnough()
+	{
+		StartPlaying();
+		Drop(-6, -1, 1);
+		Rigidbody[] back = GameObject.FindGameObjectsWithTag("Coins").Select(c => c.GetComponent<Rigidbody>()).ToArray();
+		UIFilledSprite meter = GameObject.Find("shake").GetComponent<ShakeUI>().shakeSprite[0];
+		UserStats stats = Game.GetUserStats();
+		foreach (string shake in new[] { "click HUD/Shake", "shake" })
+		{
+			// Gutter coins fill the meter: 17 of them stay below 0.35, the 18th reaches it.
+			Spawn("10,0");
+			Run("fall basket 1");
+			Drop(-4, -1, 0, 1);
+			int pushes = back[0].forces.Count, vibrations = Count("Handheld.Vibrate");
+			Run("fall gutter_left 17", shake, "wait 1");
+			Assert.Equal(0.34f, meter.fillAmount, 3);
+			Assert.Equal((pushes, vibrations), (back[0].forces.Count, Count("Handheld.Vibrate")));
+
+			Run("fall gutter_right 1", shake, "wait 1");
+			Assert.Equal((0f, 0f), (meter.fillAmount, stats.GetShakePoints()));
+			Assert.Equal(vibrations + 1, Count("Handheld.Vibrate"));
+			Assert.All(back, c =>
+			{
+				Assert.Equal(pushes + 1, c.forces.Count);
+				Assert.Equal((0, 165, 264), ((int)Math.Round(c.forces.Last().x), (int)Math.Round(c.forces.Last().y), (int)Math.Round(c.forces.Last().z)));
+			});
+		}
+	}
 }

@@ -181,6 +181,8 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					// A read-only field is the stand-in's own record (a body's forces): each copy keeps its own.
+					if (f.IsInitOnly) continue;
 					object value = f.GetValue(from);
 					if (value is Object o && map.TryGetValue(o, out object mapped)) value = mapped;
 					else if (value is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
