@@ -13,7 +13,8 @@ public class SpecialCoinTests : HostTest
 		return Run("screen").Split('\n').Where(l => l.StartsWith("item " + tag + " ")).Select(l => l.Split(' ')[2]).ToArray();
 	}
 
-	/// <summary>Taps one coin onto the table at each x, in front of the drop line, and lets them land.</summary>
+	/// <summary>Taps one coin onto the table at each x at that z (in front of the drop line) and lets
+	/// them land.</summary>
 	void Drop(float z, params float[] xs)
 	{
 		Run("wait 3");
@@ -36,11 +37,6 @@ public class SpecialCoinTests : HostTest
 			.Replace("\"xp\":0,\"level\":1,", "\"xp\":" + xp + ",\"level\":" + level + ",");
 		server.Answer("{\"method\":\"saveGameStats\",\"deviceId\":\"" + Utility.GetDeviceId() + "\",\"bodyParams\":{\"gameState\":" + state + "}}");
 		Restart("wait 3", "click Continue", "wait 1");
-	}
-
-	static List<Vector3> Forces(string tag)
-	{
-		return GameObject.FindGameObjectsWithTag(tag).SelectMany(o => o.GetComponent<Rigidbody>().forces).ToList();
 	}
 
 	int Count(string text) { return log.ToString().Split('\n').Count(l => l.Contains(text)); }
