@@ -503,7 +503,7 @@ public class JsonParser
 	        stats.SetXp(userStatsObj["xp"].AsInt);
 	        stats.SetLevel(userStatsObj["level"].AsInt);
 	        stats.SetLastLoadTime(userStatsObj["lastLoadTime"].AsInt);
-	        stats.SetShakePoints(userStatsObj["shakePoints"].AsInt);
+	        stats.SetShakePoints(userStatsObj["shakePoints"].AsFloat);
 	        stats.SetSlotCards(userStatsObj["slotCards"].AsInt);
 	        stats.SetBtcdDollars(userStatsObj["btcdDollars"].AsInt);
 	        stats.SetWallCoinCount(userStatsObj["wallCoinCount"].AsInt);
