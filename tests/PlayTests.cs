@@ -151,7 +151,7 @@ public class PlayTests : HostTest
 	public void TheSavedTableIsRebuiltAtTheNextLaunch()
 	{
 		// A coin banked first puts the local save ahead of the server's, whether or not its upload lands first.
-		StartSaved("\"coins\":20,\"level\":1,\"basicToSilverRate\":2", Item(1, 1, 0, 5) + "," + Item(2, 101, 2, 3));
+		StartSaved("\"coins\":20,\"level\":1,\"basicToSilverRate\":2,\"shakePoints\":0.5", Item(1, 1, 0, 5) + "," + Item(2, 101, 2, 3));
 		string[] before = Items(Run("fall basket", "tap 1 -4", "wait 0.1", "tap -1 -5", "wait 0.1", "screen"));
 		Assert.Equal(3, before.Length);
 		Run("pause");
@@ -160,6 +160,7 @@ public class PlayTests : HostTest
 		Assert.Equal(3, Game.GetTableState().Count);
 		Assert.Equal(1, Game.GetPrizeOnTableCount());
 		Assert.Equal("19", Label("HUD/coinBank"));
+		Assert.Equal(0.5f, Game.GetUserStats().GetShakePoints());
 		Run("fall basket 3", "wait 0.1");
 		Assert.Equal(1, Game.GetPrizeItem("101,2").GetCount());
 		Assert.Equal("9/25", Label("HUD/xp"));
