@@ -5,22 +5,22 @@ using System.Threading;
 
 namespace GameServerStub
 {
-    public static class Program
-    {
-        public static int Main(string[] args)
-        {
-            string url = "http://127.0.0.1:8085/";
-            string data = GameServer.DefaultDataFolder;
-            for (int i = 0; i + 1 < args.Length; i += 2)
-            {
-                if (args[i] == "--url") url = args[i + 1];
-                else if (args[i] == "--data") data = args[i + 1];
-            }
-            if (!url.EndsWith("/")) url += "/";
-            var server = new GameServer(url, data) { Log = Console.Out };
-            Console.WriteLine("Game server stand-in listening on " + url + " with data from " + server.DataFolder);
-            Thread.Sleep(Timeout.Infinite);
-            return 0;
-        }
-    }
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			string url = "http://127.0.0.1:8085/";
+			string data = GameServer.DefaultDataFolder;
+			for (int i = 0; i + 1 < args.Length; i += 2)
+			{
+				if (args[i] == "--url") url = args[i + 1];
+				else if (args[i] == "--data") data = args[i + 1];
+			}
+			if (!url.EndsWith("/")) url += "/";
+			var server = new GameServer(url, data) { Log = Console.Out };
+			Console.WriteLine("Game server stand-in listening on " + url + " with data from " + server.DataFolder);
+			Thread.Sleep(Timeout.Infinite);
+			return 0;
+		}
+	}
 }
