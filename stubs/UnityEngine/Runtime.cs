@@ -202,7 +202,6 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
 		internal void Wait() { task.Wait(); }
 	}
 }
