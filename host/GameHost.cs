@@ -48,6 +48,7 @@ public class GameHost
 				Engine.Frame(Step);
 				break;
 			case "click":
+				Engine.Frame(Step);
 				GameObject button = Find(words[1], true);
 				if (button == null) return "no active object " + words[1] + "\n";
 				button.SendMessage("OnClick");

@@ -1173,6 +1173,7 @@ public class GameStateController : MonoBehaviour
 			int num3 = level.GetRegenLimit() + rewardAmount;
 			level.SetRegenLimit(num3);
 			gameStateInstance.SetCurrentLevelMetaData(level);
+			NotificationCenter.DefaultCenter().PostNotification(this, "UpdateConfigurations");
 			NotificationCenter.DefaultCenter().PostNotification(this, "ShowPrizeRedemption", StringConstants.CONGRATULATIONS + StringConstants.COIN_BANK_LIMIT_HAVE_INCREASED_TO + num3 + defaultColor + ".");
 		}
 		else if (rewardType == Constants.REWARD_SIDE_WALL_ACITVATE)

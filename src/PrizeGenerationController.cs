@@ -218,7 +218,7 @@ public class PrizeGenerationController : MonoBehaviour{
 			else if(rewardType == Constants.REWARD_SILVER_RATE)
 				lclMessage=StringConstants.REWARD_SILVER_RATE_MSG;
 			else if(rewardType == Constants.REWARD_COIN_BANK_LIMIT)
-				lclMessage=StringConstants.REWARD_COIN_BANK_LIMIT_MSG_1+GameStateController.GetGameStateController().GetUserStats().GetBasicToSilverRate()+StringConstants.REWARD_COIN_BANK_LIMIT_MSG_2;
+				lclMessage=StringConstants.REWARD_COIN_BANK_LIMIT_MSG_1+GameStateController.GetGameStateController().GetCurrentLevelMetaData().GetRegenLimit()+StringConstants.REWARD_COIN_BANK_LIMIT_MSG_2;
 			else if(rewardType == Constants.REWARD_SIDE_WALL_ACITVATE)
 				lclMessage=StringConstants.REWARD_SIDE_WALL_ACITVATE_MSG;
 			else if(rewardType == Constants.REWARD_REGULAR_TO_SILVER_30)

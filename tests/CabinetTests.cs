@@ -75,6 +75,7 @@ public class CabinetTests : HostTest
 	{
 		string prizes = string.Join(",", Enumerable.Range(101, 9).SelectMany(set => Enumerable.Range(1, 4).Select(c => Prize(set, c, set == 101 ? 2 : 1))));
 		SavePlayer(Stats, prizes, string.Join(",", TableItem(1, 1, 0, -1), TableItem(1, 1, 0, 0), TableItem(1, 1, 0, 1)));
+		EditServerFile("config.json", "\"onlineCoinRegenInterval\": 30", "\"onlineCoinRegenInterval\": 1");
 		StartPlaying();
 		UserStats stats = Game.GetUserStats();
 
@@ -83,20 +84,6 @@ public class CabinetTests : HostTest
 		Assert.DoesNotContain("panel UI Root/Anchor/Dialog", Run("screen"));
 		Run("click PrizeCabinet/close-btn");
 
-		// Coins: shown in the dialog, added by its OK.
-		Run("click HUD/Prizes", "click PrizeCabinet/redemption_101", "wait 0.6");
-		Assert.Equal("Congratulations! 100 donuts have been added to your Donut Bank", Label("Dialog/msg"));
-		Assert.Equal(new[] { 1, 1, 1, 1 }, Enumerable.Range(1, 4).Select(c => Count(101, c)));
-		Assert.Equal(30, Game.GetCoins());
-		Run("click Dialog/OkBtn", "wait 1.1");
-		Assert.Equal(130, Game.GetCoins());
-		Assert.Equal("130", Label("HUD/coinBank"));
-		// Tapped again within 2 s: the set is still full, but nothing is redeemed.
-		Run("click HUD/Prizes", "click PrizeCabinet/redemption_101", "wait 0.2");
-		Assert.DoesNotContain("panel UI Root/Anchor/Dialog", Run("screen"));
-		Assert.Equal(1, Count(101, 1));
-		Run("click PrizeCabinet/close-btn", "wait 1");
-
 		var rewards = new (int set, string message, Func<object> effect, object expected)[]
 		{
 			(102, "you have been awarded 5 Spin Tokens.", () => stats.GetSlotCards(), 5),
@@ -104,7 +91,8 @@ public class CabinetTests : HostTest
 			(104, "40 donuts will shower with giant donuts", () => stats.GetDeltaCoinsOnGiant(), 10),
 			(105, "5[ffffff] more donuts have been added to Donut Shower.", () => stats.GetDeltaCoinsOnShower(), 5),
 			(106, "new donuts will sometimes change to Silver donuts.", () => stats.GetBasicToSilverRate(), 16),
-			(107, "your Donut Bank limit has been increased to 40[ffffff].", () => Game.GetCurrentLevelMetaData().GetRegenLimit(), 40),
+			// The bank had stopped at the old limit of 35; the regen of one coin a second now fills it to 40.
+			(107, "your Donut Bank limit has been increased to 40[ffffff].", () => { Run("wait 8"); return Game.GetCoins(); }, 40),
 			(108, "Side Wall count has been increased.", () => Label("HUD/wallcount"), "1"),
 			(109, "30% donuts have been changed to Silver donuts.", () => Run("screen").Split('\n').Count(l => l.StartsWith("item SpecialCoins silvercoin")), 1),
 		};
@@ -116,6 +104,18 @@ public class CabinetTests : HostTest
 			Run("click Dialog/OkBtn", "wait 2");
 			Assert.Equal(expected, effect());
 		}
-		Assert.Equal(130, Game.GetCoins());
+		// Coins: shown in the dialog, added by its OK.
+		Run("click HUD/Prizes", "click PrizeCabinet/redemption_101", "wait 0.6");
+		Assert.Equal("Congratulations! 100 donuts have been added to your Donut Bank", Label("Dialog/msg"));
+		Assert.Equal(new[] { 1, 1, 1, 1 }, Enumerable.Range(1, 4).Select(c => Count(101, c)));
+		Assert.Equal(40, Game.GetCoins());
+		Run("click Dialog/OkBtn", "wait 1.1");
+		Assert.Equal(140, Game.GetCoins());
+		Assert.Equal("140", Label("HUD/coinBank"));
+		// Tapped again within 2 s: the set is still full, but nothing is redeemed.
+		Run("click HUD/Prizes", "click PrizeCabinet/redemption_101", "wait 0.2");
+		Assert.DoesNotContain("panel UI Root/Anchor/Dialog", Run("screen"));
+		Assert.Equal(1, Count(101, 1));
+		Run("click PrizeCabinet/close-btn", "wait 1");
 	}
 }

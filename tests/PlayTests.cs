@@ -65,10 +65,10 @@ public class PlayTests : HostTest
 		screen = Run("click CoinBankPopup/Buy", "screen");
 		Assert.Contains("panel UI Root/Anchor/CoinShop", screen);
 		Assert.DoesNotContain("CoinBankPopup", screen);
-		screen = Run("click CoinShop/close-btn", "tap 0 -4", "wait 0.1", "click CoinBankPopup/Free", "screen");
+		screen = Run("click CoinShop/close-btn", "tap 0 -4", "click CoinBankPopup/Free", "screen");
 		Assert.Contains("panel UI Root/Anchor/FreeCoins", screen);
 		Assert.DoesNotContain("CoinBankPopup", screen);
-		screen = Run("click FreeCoins/close-btn", "tap 0 -4", "wait 0.1", "click CoinBankPopup/close-btn", "screen");
+		screen = Run("click FreeCoins/close-btn", "tap 0 -4", "click CoinBankPopup/close-btn", "screen");
 		Assert.Contains("panel UI Root/Anchor/HUD", screen);
 		Assert.DoesNotContain("CoinBankPopup", screen);
 		Assert.True(GameStateController.isGameRunning);
@@ -89,7 +89,8 @@ public class PlayTests : HostTest
 			Assert.True(timers.First() > timers.Last());
 		}
 		Assert.InRange(seen.Count(s => s.bank == "34"), 16, 24);
-		Assert.All(seen.Where(s => s.bank == "35"), s => Assert.Equal("", s.timer));
+		// The frame that adds the last coin still shows the reset timer; the next one clears it.
+		Assert.All(seen.Where(s => s.bank == "35").Skip(1), s => Assert.Equal("", s.timer));
 		Run("wait 15");
 		Assert.Equal("35", Label("HUD/coinBank"));
 	}

@@ -77,13 +77,13 @@ public class SavingTests : HostTest
 		Assert.Contains("Amplitude: logEvent Game Played {Device ID=" + id + ", App Type=android}", log.ToString());
 
 		StoreKitHandler.ApproveNextPurchase();
-		Run("click HUD/CoinShop", "wait 0.1", "click CoinShop/btn02", "click Dialog/OkBtn");
+		Run("click HUD/CoinShop", "click CoinShop/btn02", "click Dialog/OkBtn");
 		Assert.Contains("Amplitude: logEvent InApp Purcahsed {Number of Coins=550, App Type=android}", log.ToString());
 
 		Run("tap 0 -4", "wait 1", "fall basket 1", "wait 1");
 		Assert.Matches(@"Amplitude: logEvent Level Up 1-5 \{Level Number=\d, App Type=android\}", log.ToString());
 		Assert.Contains("Amplitude: logEvent Daily Challenge Completed", log.ToString());
-		Run("click Levelup/LevelupBtn", "wait 1", "click HUD/DailyChallenge", "wait 0.1", "click DailyChallenge/ClaimBtn");
+		Run("click Levelup/LevelupBtn", "wait 1", "click HUD/DailyChallenge", "click DailyChallenge/ClaimBtn");
 		Assert.Contains("Amplitude: logEvent Daily Challenge Reward Claimed", log.ToString());
 	}
 }

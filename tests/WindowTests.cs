@@ -64,7 +64,7 @@ public class WindowTests : HostTest
 		Assert.Equal(30, Game.GetCoins());
 		Assert.Equal("30", Label("HUD/coinBank"));
 
-		Run("offline", "click HUD/CoinShop", "wait 0.1", "click CoinShop/btn02", "wait 1");
+		Run("offline", "click HUD/CoinShop", "click CoinShop/btn02", "wait 1");
 		Assert.Equal("Network Error! Please check your Internet connection and try again.", Label("Dialog/msg"));
 		Assert.DoesNotContain("PurchaseProduct com.example.bakerydozer.coins550", log.ToString());
 	}
