@@ -35,6 +35,12 @@ public class UIImageButton : MonoBehaviour
 public class UICheckbox : MonoBehaviour
 {
 	public bool isChecked;
+
+	/// <summary>A click toggles the box, as the widget does.</summary>
+	void OnClick()
+	{
+		isChecked = !isChecked;
+	}
 }
 
 public class UISlider : MonoBehaviour

@@ -101,9 +101,14 @@ public class CabinetTests : HostTest
 			Run("click HUD/Prizes", "click PrizeCabinet/redemption_" + set, "wait 0.6");
 			Assert.Equal("Congratulations! " + message, Label("Dialog/msg"));
 			Assert.Equal(0, Count(set, 1) + Count(set, 2) + Count(set, 3) + Count(set, 4));
+			// Only the bank-limit reward is shared: its box is ticked before OK.
+			if (set == 107) Run("click Dialog/checkBtn");
 			Run("click Dialog/OkBtn", "wait 2");
 			Assert.Equal(expected, effect());
 		}
+		// Nothing was shared before the box was ticked; it stays ticked for the later rewards.
+		string firstPost = log.ToString().Split('\n').First(l => l.StartsWith("Facebook: PostMessageWithExtras"));
+		Assert.StartsWith("Facebook: PostMessageWithExtras \"I’ve finally touched the 40 donut limit", firstPost);
 		// Coins: shown in the dialog, added by its OK.
 		Run("click HUD/Prizes", "click PrizeCabinet/redemption_101", "wait 0.6");
 		Assert.Equal("Congratulations! 100 donuts have been added to your Donut Bank", Label("Dialog/msg"));
