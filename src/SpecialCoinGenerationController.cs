@@ -133,7 +133,7 @@ public class SpecialCoinGenerationController : MonoBehaviour
         else if (num >= this.coinStartRange[8] && num <= this.coinEndRange[8])
             this.GenerateSpecialCoin(Constants.LUCKY_COIN, this.dozerCenterPoint);
         else if (num >= this.coinStartRange[9] && num <= this.coinEndRange[9])
-            this.GenerateSpecialCoin(Constants.SILVER_COIN, this.dozerCenterPoint);
+            this.GenerateSpecialCoin(Constants.SLOTS_COIN, this.dozerCenterPoint);
         else if (num >= this.coinStartRange[10] && num <= this.coinEndRange[10])
         {
             this.GenerateKiipCoin();

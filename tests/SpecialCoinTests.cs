@@ -91,6 +91,15 @@ public class SpecialCoinTests : HostTest
 		Run("wait 4");
 		Assert.Single(Items("Prizes"));
 		Assert.Single(Items("SpecialCoins"));
+
+		// With all the odds on the slot coin's band, two coins spawn a slots coin.
+		EditServerFile("config.json", "\"SilverCoin\": 100, \"WallCoin\": 10, \"RedCoin\": 5, \"BucketCoin\": 10, \"CoinShower\": 10, \"15XPCoin\": 15",
+			"\"SilverCoin\": 0, \"WallCoin\": 0, \"RedCoin\": 0, \"BucketCoin\": 0, \"CoinShower\": 0, \"15XPCoin\": 0");
+		EditServerFile("config.json", "\"30XPCoin\": 10, \"45XPCoin\": 5, \"LuckyCoin\": 5, \"SlotCoin\": 5", "\"30XPCoin\": 0, \"45XPCoin\": 0, \"LuckyCoin\": 0, \"SlotCoin\": 100");
+		Restart("wait 3", "click Continue", "wait 1");
+		Drop(-4, -1, 1);
+		Run("fall basket 3", "wait 4");
+		Assert.Equal(new[] { "slotscoin" }, Items("SpecialCoins"));
 	}
 
 	[Fact]
