@@ -41,9 +41,8 @@ public class JsonParser
 			UnityScript.Lang.Array dailyChallengeArray = new UnityScript.Lang.Array();
 			UnityScript.Lang.Array dailyChallengeTasksArray = new UnityScript.Lang.Array();
 				
-			// Holds at most ten product ids. An eleventh in-app item throws IndexOutOfRange below
-			// and sends the whole parse into the catch.
-			string[] inAppProductIds	=	new String[10];
+			// One slot per item at most, so every in-app item the server lists has room for its id.
+			string[] inAppProductIds	=	new String[gameItemsArray.Count];
 			
 			SimpleJSON.JSONNode gameItemObj	=		null;
 		

@@ -25,14 +25,15 @@ public class JsonParserTests : EngineTest
 			+ Q(rateApp) + J(",'SpawnTable':") + Q(spawn) + "}}";
 	}
 
-	static string MetaData(string taskIds = "[1,2]")
+	static string MetaData(string taskIds = "[1,2]", int morePacks = 0)
 	{
+		string packs = string.Concat(Enumerable.Range(2, morePacks).Select(i => J("{'type':4,'productIdentifier':'pack.more" + i + "','rewardAmount':1,'displayOrder':" + i + "},")));
 		return J("{'status':2000,'data':{'categories':{'1':'coins'},'items':["
 			+ "{'type':1,'itemId':1,'itemType':1,'subType':0,'xp':1,'coinValue':1,'prefabName':'coin'},"
 			+ "{'type':3,'itemId':102,'itemType':2,'subType':0,'xp':2,'coinValue':2,'name':'Silver Coin'},"
 			+ "{'type':2,'itemId':11,'itemType':101,'subType':1,'rewardType':0,'rewardAmount':100,'name':'Prize 1 Red'},"
 			+ "{'type':4,'productIdentifier':'pack.coins100','rewardAmount':100,'isSaleEnabled':0,'displayOrder':0},"
-			+ "{'type':4,'productIdentifier':'pack.coins550','rewardAmount':550,'isSaleEnabled':1,'saleVolume':50,'displayOrder':1},"
+			+ "{'type':4,'productIdentifier':'pack.coins550','rewardAmount':550,'isSaleEnabled':1,'saleVolume':50,'displayOrder':1}," + packs
 			+ "{'type':5,'date':'" + Today + "','taskIds':'" + taskIds + "','rewardAmount':50,'description':'Two tasks'},"
 			+ "{'type':5,'date':'" + Yesterday + "','taskIds':'[1]','rewardAmount':9,'description':'Old'},"
 			+ "{'type':6,'itemId':1,'name':'Coins','taskType':1,'taskItem':0,'itemQuantity':20,'taskImagePath':'0'},"
@@ -92,9 +93,11 @@ public class JsonParserTests : EngineTest
 	[Fact]
 	public void ParseMetaDataFillsTheCatalogueAndTodaysChallenge()
 	{
-		new JsonParser().ParseMetaData(MetaData());
+		// Eleven in-app packs: the store gets an id for each.
+		new JsonParser().ParseMetaData(MetaData(morePacks: 9));
 
 		MetaDataController meta = MetaDataController.GetMetaDataController();
+		Assert.Equal("com.example.bakerydozer.more10", meta.GetProductIdForDisplayOrder(10));
 		Assert.Equal(1, meta.GetTableItem("1,0").GetCoinValue());
 		Assert.Equal(2, meta.GetSpecialCoinItem("2,0").GetXpValue());
 		Assert.Equal(100, meta.GetPrizeItem("101,1").GetRewardAmount());
