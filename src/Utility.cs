@@ -18,12 +18,14 @@ public class Utility : MonoBehaviour
 
 	public static void SaveGameLocally(string data){
 		string shaString = SHA1_Sum(data);
-		PlayerPrefs.SetString("GameSHA-1Hash", shaString);		
 		if(Constants.DEBUG)Debug.Log("In SaveGame Method..");
 		string path = GetDocumentPath("game.txt");
 		if(Constants.DEBUG)Debug.Log("Saving Loocally");
 		if(!string.Empty.Equals(data) && null != data && !"undefined".Equals(data))
+		{
+			PlayerPrefs.SetString("GameSHA-1Hash", shaString);
 			File.WriteAllText(path, data);
+		}
 		else
 		{
 			if(Constants.DEBUG)Debug.Log("In SaveGame Method.. but data corrupted didnt overwrite");
@@ -166,7 +168,7 @@ public static json PrepareGameState(){
         
         UserStats userStats = gameState.GetUserStats();
         int currentCoins = userStats.GetCoins();
-        if( (currentCoins - serverCoins) > 2000){
+        if(serverGame != null && (currentCoins - serverCoins) > 2000){
         	Debug.Log("Coin difference is unrealistic. Not updating game. returning old state.");
         	return serverGame;
         }

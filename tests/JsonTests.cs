@@ -33,6 +33,14 @@ public class JsonTests : EngineTest
 		Utility.SaveGameLocally(SavedGame);
 		GameStateController.GetGameStateController().GetUserStats().SetCoins(120 + 2001);
 		Assert.Equal(SavedGame, Utility.PrepareGameState().stringify());
+
+		// Without a saved game to compare with, it gives the current state.
+		System.IO.File.Delete(Utility.GetDocumentPath("game.txt"));
+		GameState state = new GameState();
+		state.SetCurrentLevelMetaData(new Level());
+		state.GetUserStats().SetCoins(2121);
+		GameStateController.GetGameStateController().SetGameState(state);
+		Assert.Equal(2121, Utility.PrepareGameState()._get("player")._get("userStats")._get("coins").number_value);
 	}
 
 	[Fact]
