@@ -99,7 +99,7 @@ public class NetworkHandler : MonoBehaviour
 				// The saved file can hold the player object either directly under "player" or
 				// nested as "player.player"; an empty or "{}" result from the nested form falls
 				// back to the outer object.
-				if(string.Empty.Equals(playerdata.ToString()) || "{}".Equals(playerdata.ToString()))
+				if(string.Empty.Equals(playerdata["player"].ToString()) || "{}".Equals(playerdata["player"].ToString()))
 				{
 					data = obj["player"].AsObject;
 				}
@@ -330,7 +330,7 @@ public class NetworkHandler : MonoBehaviour
 		requestJson._set("method",json._string("saveGameStats"));
 		string curSocialId = PlayerPrefs.GetString("sdid");
 		requestJson._set("deviceId",json._string(deviceId));
-		requestJson._set("newDeviceId", json._string(deviceId));
+		requestJson._set("newDeviceId", json._string(Utility.GetDeviceId()));
 		curSocialId = PlayerPrefs.GetString("gid");
 		requestJson._set("gameId",json._string(curSocialId));
 		requestJson._set("socialId",json._string(string.Empty));

@@ -62,6 +62,20 @@ public class LoadingTests : HostTest
 	}
 
 	[Fact]
+	public void TheSavedGameFollowsTheDeviceToANewId()
+	{
+		StartPlaying();
+		Game.IncrementCoins(12);
+		Run("pause", "wait 1");
+		File.WriteAllText(Path.Combine(dataFolder, "device-id"), "new-id");
+		Restart("wait 3", "click Continue", "wait 1");
+		Assert.Equal(42, Game.GetCoins());
+		Run("pause", "wait 1");
+		Restart("wait 3", "click Continue", "wait 1");
+		Assert.Equal(42, Game.GetCoins());
+	}
+
+	[Fact]
 	public void SavedGameReachesTheServerAndPendingPurchasesStayPending()
 	{
 		Directory.CreateDirectory(dataFolder);

@@ -173,7 +173,9 @@ namespace GameServerStub
 						&& body.TryGetProperty("gameState", out JsonElement state))
 						player = PlayerOf(state);
 					if (player == null) return "{\"status\":4002}";
-					SavePlayer(device, player);
+					// The record goes under the id the device reports now, when the game sends one.
+					string newDevice = Str(req, "newDeviceId");
+					SavePlayer(newDevice.Length > 0 ? newDevice : device, player);
 					return Ok(w => w.WriteString("serverTime", Now()));
 				case "getServerTime":
 					return Ok(w => w.WriteString("serverTime", Now()));
