@@ -574,13 +574,13 @@ public class NetworkHandler : MonoBehaviour
 						// The delta is a tick count cast to int, so large differences overflow.
 						GameStateController.deltaServerTime = (int)deltaTime;
 						
-						// Metadata is refetched only when the server version is newer than the
-						// stored one. On the first run the version is stored before any fetch, so
-						// a failed first fetch is not retried by version on the next start.
+						// Metadata is refetched when the server version is newer than the stored
+						// one, or when no metadata was saved yet (a failed first fetch: the version
+						// is stored before it).
 						if(PlayerPrefs.HasKey("metaDataVersionNo"))
 						{
 							int localMetaDataVersion = PlayerPrefs.GetInt("metaDataVersionNo");
-							if(localMetaDataVersion < serverMetaDataVersion)
+							if(localMetaDataVersion < serverMetaDataVersion || !File.Exists(Utility.GetDocumentPath("metadata.txt")))
 							{
 								GetGameMetaDataRequest();
 							}

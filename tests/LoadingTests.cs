@@ -62,6 +62,19 @@ public class LoadingTests : HostTest
 	}
 
 	[Fact]
+	public void AFirstLaunchWhoseMetadataFailedFetchesItAtTheNextLaunch()
+	{
+		File.Move(Path.Combine(serverFolder, "metadata.json"), Path.Combine(serverFolder, "metadata.off"));
+		Start();
+		Run("wait 3");
+		File.Move(Path.Combine(serverFolder, "metadata.off"), Path.Combine(serverFolder, "metadata.json"));
+		Assert.False(File.Exists(Path.Combine(dataFolder, "metadata.txt")));
+		Restart("wait 3");
+		Assert.StartsWith("{\"status\":2000", File.ReadAllText(Path.Combine(dataFolder, "metadata.txt")));
+		Assert.Contains("panel UI Root/Anchor/WelcomePopup", Run("screen"));
+	}
+
+	[Fact]
 	public void TheSavedGameFollowsTheDeviceToANewId()
 	{
 		StartPlaying();
