@@ -506,7 +506,7 @@ public class NetworkHandler : MonoBehaviour
 			if (responseCode == 2000)
 			{
 				UpdateLoading.workDone += 3;
-				SimpleJSON.JSONNode rateAppJson = default(SimpleJSON.JSONNode);
+				SimpleJSON.JSONNode rateAppJson = SimpleJSON.JSON.Parse("{}");
 					
 					try
 					{
@@ -521,8 +521,8 @@ public class NetworkHandler : MonoBehaviour
 						string rateAppParamsString = dataJson["rateApp"].Value;						
 						string URL = string.Empty;
 						
-						// rateAppJson stays default when rateApp is empty or "{}"; indexing it
-						// below then throws and lands in the catch, which still requests metadata.
+						// rateAppJson stays an empty object when rateApp is empty or "{}", so the
+						// rate link below is empty.
 						if(!string.Empty.Equals(rateAppParamsString) && !"{}".Equals(rateAppParamsString))
 						{
 							rateAppJson = SimpleJSON.JSON.Parse(rateAppParamsString);							
@@ -563,7 +563,7 @@ public class NetworkHandler : MonoBehaviour
 						// Epoch is taken as 08:00 UTC on 1970-01-01. A missing or non-positive
 						// server time becomes the epoch itself, giving a delta of 0.
 						System.DateTime epochStart = new System.DateTime(1970, 1, 1, 8, 0, 0 ,DateTimeKind.Utc);
-						long epochTicks = epochStart.Ticks;
+						long epochTicks = (long)(epochStart - new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 						
 						if(serverTime <= 0)
 						{
@@ -571,7 +571,7 @@ public class NetworkHandler : MonoBehaviour
 						}
 						
 						long deltaTime = serverTime - epochTicks;
-						// The delta is a tick count cast to int, so large differences overflow.
+						// The epoch is counted in Unix seconds, as serverTime is.
 						GameStateController.deltaServerTime = (int)deltaTime;
 						
 						// Metadata is refetched when the server version is newer than the stored

@@ -324,11 +324,11 @@ public static json PrepareGameState(){
 			int currentMaj = 0;
 			int currentMinor = 0;
 			int currentRevision = 0;
-			if(vBuildNo[0] != string.Empty || vBuildNo[0] != "undefined" || vBuildNo[0] != null)
+			if(vBuildNo[0] != string.Empty && vBuildNo[0] != "undefined" && vBuildNo[0] != null)
 				currentMaj = (int)double.Parse(vBuildNo[0]);
-			if(vBuildNo[1] != string.Empty || vBuildNo[1] != "undefined" || vBuildNo[1] != null)
+			if(vBuildNo.Length > 1 && vBuildNo[1] != string.Empty && vBuildNo[1] != "undefined" && vBuildNo[1] != null)
 				currentMinor = (int)double.Parse(vBuildNo[1]);
-			if(vBuildNo[2] != string.Empty || vBuildNo[2] != "undefined" || vBuildNo[2] != null)
+			if(vBuildNo.Length > 2 && vBuildNo[2] != string.Empty && vBuildNo[2] != "undefined" && vBuildNo[2] != null)
 				currentRevision = (int)double.Parse(vBuildNo[2]);
 			if(Constants.BUILD_VERSION < currentMaj)
 			{			

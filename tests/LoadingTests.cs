@@ -20,6 +20,9 @@ public class LoadingTests : HostTest
 		foreach (string file in new[] { "config.txt", "metadata.txt", "game.txt" })
 			Assert.StartsWith("{\"status\":2000", File.ReadAllText(Path.Combine(dataFolder, file)));
 		Assert.Contains("SpawnTable", File.ReadAllText(Path.Combine(dataFolder, "config.txt")));
+		// The server's Unix time, counted from 08:00 UTC on the epoch's day.
+		long sinceEpoch = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 8 * 3600;
+		Assert.InRange(GameStateController.deltaServerTime, sinceEpoch - 60, sinceEpoch);
 		Run("wait 1");
 		Assert.Contains("panel UI Root/Anchor/WelcomePopup", Run("screen"));
 	}
@@ -40,7 +43,7 @@ public class LoadingTests : HostTest
 	[Fact]
 	public void UpdatePopupYesOpensTheStoreLinkAndQuits()
 	{
-		EditServerFile("config.json", "\"buildVersion\": \"1.4.6\"", "\"buildVersion\": \"2.0.0\"");
+		EditServerFile("config.json", "\"buildVersion\": \"1.4.6\"", "\"buildVersion\": \"2.0\"");
 		Start();
 		Run("wait 2", "click YesBtn");
 		Assert.Contains("OpenURL: https://store.example/app", log.ToString());
