@@ -61,9 +61,8 @@ public class DailyChallengeController : MonoBehaviour {
 		if(!isChallengeAvailable){
 			return;
 		}
-		// Completed state 1 means done but unclaimed; 2 means claimed. Either stops updates here
-		// only when exactly 1.
-		if(dailyChallenge.IsChallengeCompleted() == 1){
+		// Completed state 1 means done but unclaimed; 2 means claimed. Either stops updates here.
+		if(dailyChallenge.IsChallengeCompleted() != 0){
 			Debug.Log("Daily Challenge Completed!!!");
 			return;
 		}
@@ -181,7 +180,7 @@ public class DailyChallengeController : MonoBehaviour {
 	public String RewardUser(int rewardType, int rewardItemType, int rewardAmount){
 		GameStateController gameStateController = GameStateController.GetGameStateController();
 		if (rewardType == Constants.CHALLENGE_REWARD_TYPE_COIN){
-			GameStateController.prizeRedeemCoinReward = rewardAmount;
+			GameStateController.prizeRedeemCoinReward = Math.Max(GameStateController.prizeRedeemCoinReward, 0) + rewardAmount;
 		}
 		if (rewardType == Constants.CHALLENGE_REWARD_TYPE_XP){
 			gameStateController.IncrementXp(rewardAmount);

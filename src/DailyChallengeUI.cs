@@ -308,7 +308,7 @@ public class DailyChallengeUI : MonoBehaviour {
 				msg = StringConstants.DAILY_CHALLENGE_MSG + rewards[6]+ StringConstants.COINS+ " and " +rewards[3] + StringConstants.XP + StringConstants.DAILY_CHALLENGE_CTA;
 				postUrl = Constants.FACEBOOK_COIN_XP_DAILY_REWAD_URL;
 			}
-			FacebookWallPost post = new FacebookWallPost(msg, StringConstants.DAILY_CHALLENGE_CAPTION, Constants.FACEBOOK_COIN_DAILY_REWAD_URL);
+			FacebookWallPost post = new FacebookWallPost(msg, StringConstants.DAILY_CHALLENGE_CAPTION, postUrl);
 			if(post != null)
 				FacebookHandler.PostMessageWithExtras(post.GetMsg(), post.GetImgLink(), post.GetCaption());
 		}

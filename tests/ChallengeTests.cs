@@ -45,9 +45,10 @@ public class ChallengeTests : HostTest
 		Assert.Contains("panel UI Root/Anchor/DailyChallengeReward", screen);
 		Assert.Equal(("50", "20"), (Label("rewardMsg0"), Label("rewardMsg1")));
 		Assert.Equal((coins, xp + 20), (Game.GetCoins(), Game.GetUserStats().GetXp()));
-		Run("send DailyChallengeUI CloseDailyReward", "wait 1.1");
+		Run("click DailyChallengeReward/chkBox", "send DailyChallengeUI CloseDailyReward", "wait 1.1");
 		Assert.Equal(coins + 50, Game.GetCoins());
 		Assert.DoesNotContain("DailyChallengeReward", Run("screen"));
+		Assert.Contains("bagged 50 donuts and 20 XP" + StringConstants.DAILY_CHALLENGE_CTA + "\" " + Constants.FACEBOOK_COIN_XP_DAILY_REWAD_URL, log.ToString());
 
 		// Claimed: the button shows the claimed message, not the window.
 		screen = Run("click HUD/DailyChallenge", "screen");
@@ -87,6 +88,19 @@ public class ChallengeTests : HostTest
 		Restart("wait 3", "click Continue", "wait 1", "click HUD/DailyChallenge");
 		Assert.DoesNotContain("panel UI Root/Anchor/DailyChallenge", Run("screen"));
 		Assert.Equal("There is no challenge for today. Keep checking and you will find one soon!", Label("Dialog/msg"));
+	}
+
+	[Fact]
+	public void AChallengeWithTwoCoinRewardsPaysBoth()
+	{
+		EditServerFile("metadata.json", "\"rewardType2\": 2, \"rewardItem2\": 0, \"rewardAmount2\": 20", "\"rewardType2\": 1, \"rewardItem2\": 0, \"rewardAmount2\": 20");
+		SavePlayer("\"coins\":30,\"level\":1,\"basicToSilverRate\":-1", "", "",
+			",\"dailyChallenge\":{\"challengeDate\":\"" + DateTime.Now.ToString("yyyy-MM-dd") + "\",\"isChallengeCompleted\":1,\"tasks\":["
+			+ "{\"taskId\":1,\"collectedQuantity\":20,\"isTaskCompleted\":1},{\"taskId\":2,\"collectedQuantity\":2,\"isTaskCompleted\":1},"
+			+ "{\"taskId\":3,\"collectedQuantity\":1,\"isTaskCompleted\":1}]}");
+		StartPlaying();
+		Run("click HUD/DailyChallenge", "click DailyChallenge/ClaimBtn", "wait 0.5", "send DailyChallengeUI CloseDailyReward", "wait 1.1");
+		Assert.Equal(100, Game.GetCoins());
 	}
 
 	[Fact]
