@@ -63,7 +63,7 @@ public class Cabinet : MonoBehaviour
         iTween.MoveTo(prize, iTween.Hash("x", -400 - currentPage * 840, "islocal", true, "time", 1f));
 
         Invoke("UpdatePaginationUI",0.1f);
-		Invoke("TweenComplete",0.1f);
+		Invoke("TweenComplete",1f);
     }
 
 

@@ -143,8 +143,7 @@ public class DailyChallengeUI : MonoBehaviour {
 			
 			int taskType = (int)double.Parse(dailyChallengeTask.GetTaskImagePath());
 			
-			// Values 20 and 21 pass this check but are past the end of the 20-image array.
-			if(taskType >= 0 && taskType <= 21){
+			if(taskType >= 0 && taskType < taskImages.Length){
 				taskImages[taskType].SetActive(true);
 				taskImages[taskType].transform.localPosition = new Vector3(190, taskImages[taskType].transform.localPosition.y, taskImages[taskType].transform.localPosition.z);
 				// Only the first three rows get a set height; later rows keep their prior y.

@@ -32,8 +32,7 @@ public class HudPanel : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only ever opens the drawer, but it flips the background depth on every call, even when the
-	/// drawer is already open.
+	/// Only ever opens the drawer, and flips the background depth only when it does.
 	/// </summary>
 	public virtual void OpenSideDrawer ()
 	{
@@ -44,11 +43,10 @@ public class HudPanel : MonoBehaviour
 			if (canMoveForward) {
 				iTween.MoveTo (hudPanel, iTween.Hash("x",frontX,"y",hudPanel.transform.localPosition.y,"z",hudPanel.transform.localPosition.z,"time",1,"islocal",true));
 				canMoveForward = false;
+				// Flipping the sign of the depth swaps the background between front and back; a
+				// depth of 0 never changes.
+				ExpandedBackground.depth = ExpandedBackground.depth * -1;
 			} 
-			
-			// Flipping the sign of the depth swaps the background between front and back; a depth
-			// of 0 never changes.
-			ExpandedBackground.depth = ExpandedBackground.depth * -1;
 		}
 	}
 

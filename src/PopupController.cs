@@ -10,7 +10,7 @@ public class PopupController : MonoBehaviour
     public GameObject prizePopup;
     public GameObject LevelUpPopup;
     public GameObject specialCoinPopup;
-    public UISprite[] specialCoinPopupList = new UISprite[10];
+    public UISprite[] specialCoinPopupList = new UISprite[12];
     private int specialCoinPopupIndex = 0;
     private int currentSpecialCoinDisplayed;
    
@@ -35,8 +35,8 @@ public class PopupController : MonoBehaviour
         Invoke("RomoveAnchor", 1);
 
         // Builds popupArr from specialCoinPopupList, skipping indices 1, 3, 4, 6 and 7 and the
-        // last two slots. That leaves indices 0, 2, 5, which fill only three of popupArr's five
-        // slots.
+        // last two slots. Of the twelve sprites, one a special coin from 2,0 to 13,0, that leaves
+        // indices 0, 2, 5, 8 and 9 for popupArr's five slots.
         for (int i = 0, j = 0; i < specialCoinPopupList.Length - 2; i++) 
         {
             switch (i) 

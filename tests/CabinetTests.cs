@@ -47,15 +47,18 @@ public class CabinetTests : HostTest
 		Assert.Equal("Disabled", Counts.redemptionBtnArray[6].tag);
 		Assert.Equal(0, DotPage());
 
-		Run("click PrizeCabinet/prev-btn", "wait 0.2");
+		Run("click PrizeCabinet/prev-btn", "wait 1.1");
 		Assert.Equal(0, DotPage());
-		Run("click PrizeCabinet/next-btn", "wait 0.2", "click PrizeCabinet/next-btn", "wait 0.2");
+		Run("click PrizeCabinet/next-btn", "wait 1.1", "click PrizeCabinet/next-btn", "wait 1.1");
 		Assert.Equal(2, DotPage());
-		Run("click PrizeCabinet/prev-btn", "wait 0.2");
+		Run("click PrizeCabinet/prev-btn", "wait 1.1");
 		Assert.Equal(1, DotPage());
-		Run("swipe -5", "wait 0.2");
+		Run("swipe -5", "wait 1.1");
 		Assert.Equal(2, DotPage());
-		Run("swipe 5", "wait 0.2", "swipe 5", "wait 0.2");
+		// A swipe still moving while the page slides turns no further page.
+		Run("swipe 5", "wait 0.2", "swipe 5", "wait 1.1");
+		Assert.Equal(1, DotPage());
+		Run("swipe 5", "wait 1.1");
 		Assert.Equal(0, DotPage());
 
 		// The last colour of set 107 reaches the basket: the cabinet opens on its page, the last.

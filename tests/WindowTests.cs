@@ -127,9 +127,14 @@ public class WindowTests : HostTest
 		StartPlaying();
 		Transform drawer = Find("HUD/HudPanel").transform;
 		float x = drawer.localPosition.x;
+		UISprite background = Find("Controllers/HudPanel").GetComponent<HudPanel>().ExpandedBackground;
+		background.depth = -1;
 		Run("click HUD/Expanded");
 		Assert.Equal(x - 90, drawer.localPosition.x);
-		Run("wait 1.1", "click HUD/Collapsed");
+		// The ten-second auto-open leaves the open drawer's background in front.
+		Run("wait 10");
+		Assert.Equal(1, background.depth);
+		Run("click HUD/Collapsed");
 		Assert.Equal(x, drawer.localPosition.x);
 
 		foreach (var (button, window) in new[] { ("FreeCoins", "FreeCoins"), ("Menu", "Menu"), ("CoinShop", "CoinShop"),
