@@ -117,7 +117,7 @@ public partial class json
                 result += "}";
                 break;
             case jsonType._number:
-                result += number_value;
+                result += number_value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 break;
         }
         return result;

@@ -36,6 +36,8 @@ public class Levelup : MonoBehaviour
     {
         if (AGSClient.IsServiceReady())
         {
+            AGSLeaderboardsClient.SubmitScoreSucceededEvent -= submitScoreSucceeded;
+            AGSLeaderboardsClient.SubmitScoreFailedEvent -= submitScoreFailed;
             AGSLeaderboardsClient.SubmitScoreSucceededEvent += submitScoreSucceeded;
             AGSLeaderboardsClient.SubmitScoreFailedEvent += submitScoreFailed;
             // Submitted only when the GameCircle service is ready; otherwise this score is not

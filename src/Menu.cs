@@ -167,11 +167,11 @@ public class Menu : MonoBehaviour {
 	
 	/// <summary>
 	/// The pieces are already percent-encoded for a mailto link: %0A is a newline, %20 a space and
-	/// %3A a colon. Any new text added here must be encoded the same way.
+	/// %3A a colon. Any new text added here must be encoded the same way, as the OS version is.
 	/// </summary>
 	public virtual void SendFeedback()
 	{
-		var osVersion = "%0AOS%20Version%3A%20"+SystemInfo.operatingSystem.Trim();
+		var osVersion = "%0AOS%20Version%3A%20"+System.Uri.EscapeDataString(SystemInfo.operatingSystem.Trim());
 		var deviceId = "%0ADevice%20ID%3A%20"+PlayerPrefs.GetString("dId");
 		var deviceType = "%0ADevice%20Type%3A%20";
 		var subject = "Donut%20Dozer%20%7C%20Feedback";

@@ -91,11 +91,7 @@ public static class StringConstants {
     public static string REWARD_SIDE_WALL_MSG = "Wall activation time in Donut Dozer has been increased for me. That’s fantastic!\nThose walls will stay up longer and give me more chances to grab all of those donuts.";
 
     public static string REWARD_COINS_FOR_GIANT_MSG_1 = "Cheers! I will now get ";
-    /// <summary>
-    /// Unlike the other _2 halves, this has no leading space, so the number given here runs
-    /// straight into "extra": "5extra donuts".
-    /// </summary>
-    public static string REWARD_COINS_FOR_GIANT_MSG_2 = "extra donuts on banking Giant Donut in Donut Dozer.\nDonuts in affluence! You know, you must play Donut Dozer with me for a donut daze.";
+    public static string REWARD_COINS_FOR_GIANT_MSG_2 = " extra donuts on banking Giant Donut in Donut Dozer.\nDonuts in affluence! You know, you must play Donut Dozer with me for a donut daze.";
 
     public static string REWARD_COINS_FOR_SHOWER_MSG_1 = "Cheers! I now have ";
     public static string REWARD_COINS_FOR_SHOWER_MSG_2 = " more donuts in donut shower in Donut Dozer.\nDonut showers sound delightful, don’t they? Join me in this game for a treat.";

@@ -81,6 +81,8 @@ public class TapHere : MonoBehaviour {
             Debug.Log(" ---------  activateGameCircle()  ------------ ");
             if (!AGSClient.IsServiceReady()) {
                 Debug.Log(" ---------  Game Circle Service Not Ready  ------------ ");
+                AGSClient.ServiceReadyEvent -= new System.Action(this.serviceReadyHandler);
+                AGSClient.ServiceNotReadyEvent -= new System.Action<string>(this.serviceNotReadyHandler);
                 AGSClient.ServiceReadyEvent += new System.Action(this.serviceReadyHandler);
                 AGSClient.ServiceNotReadyEvent += new System.Action<string>(this.serviceNotReadyHandler);
                 bool isSandbox;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -23,6 +24,14 @@ public class JsonTests : EngineTest
 		Assert.Equal("Prize \"1\" \\ Red\n\u00e9", player._get("prizes")._get(0)._get("name").toString());
 		Assert.Equal(-1.25, player._get("tableState")._get(0)._get("px").number_value);
 		Assert.Equal(SavedGame, game.stringify());
+
+		// Where the device's culture writes a decimal comma, numbers still print as JSON.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		CultureInfo.CurrentCulture = comma;
+		try { Assert.Equal(SavedGame, game.stringify()); }
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]

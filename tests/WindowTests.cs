@@ -110,7 +110,8 @@ public class WindowTests : HostTest
 		Run("click InfoPanel/backBtn");
 		Assert.False(Shows("Menu/InfoPanel"));
 		Run("click Menu/support");
-		Assert.Contains("OpenURL: mailto:support@studio.example?subject=Donut%20Dozer%20%7C%20Feedback", log.ToString());
+		string mail = log.ToString().Split('\n').Single(l => l.StartsWith("OpenURL: mailto:support@studio.example?subject=Donut%20Dozer%20%7C%20Feedback"));
+		Assert.DoesNotContain(" ", mail.Trim().Substring("OpenURL: ".Length));
 		Assert.False(Shows("Menu"));
 
 		Restart("wait 3", "click Continue", "wait 4");
