@@ -67,7 +67,7 @@ public class CoinShop : MonoBehaviour
 			gameState = GameStateController.GetGameStateController();
 		}
 		// Concatenating with an empty string turns the value into text through the Boo runtime.
-		coinCount.text = RuntimeServices.op_Addition(gameState.GetCoins(), string.Empty);
-		spinCount.text = RuntimeServices.op_Addition(gameState.GetSlotCard(), string.Empty);
+		coinCount.text = gameState.GetCoins() + string.Empty;
+		spinCount.text = gameState.GetSlotCard() + string.Empty;
 	}
 }

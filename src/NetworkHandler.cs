@@ -37,9 +37,9 @@ public class NetworkHandler : MonoBehaviour
 	public virtual void  Start ()
 	{
 		deviceId = Utility.GetDeviceId();
-		Debug.Log(RuntimeServices.op_Addition("Device Id : ", deviceId));
+		Debug.Log("Device Id : " + deviceId);
 		string existingDid = PlayerPrefs.GetString("dId");
-		Debug.Log(RuntimeServices.op_Addition("Existing Id : ", existingDid));
+		Debug.Log("Existing Id : " + existingDid);
 		// The first id ever stored in PlayerPrefs wins. If the device now reports a different id,
 		// the stored one is kept, so the server keeps seeing the same player.
 		if(string.IsNullOrEmpty(existingDid) || existingDid.Equals(deviceId))
@@ -51,7 +51,7 @@ public class NetworkHandler : MonoBehaviour
 		{
 			deviceId = existingDid;
 		}
-		Debug.Log(RuntimeServices.op_Addition("udid is: ", deviceId));
+		Debug.Log("udid is: " + deviceId);
 		// Both lookups need the component and the "Anchor" object to exist when Start runs; later
 		// config handling calls into loadingSceneScript.
 		loadingSceneScript = ((LoadingScene) (gameObject.GetComponent("LoadingScene")));
@@ -67,7 +67,7 @@ public class NetworkHandler : MonoBehaviour
 		if (Constants.DEBUG)
 			Debug.Log("Network- getGameStateRequest");
 		
-		string url = RuntimeServices.op_Addition(Constants.BASE_URL, "/state");
+		string url = Constants.BASE_URL + "/state";
 		
 		string curDeviceId = string.Empty;
 		string gameId = string.Empty;
@@ -108,14 +108,14 @@ public class NetworkHandler : MonoBehaviour
 					data = playerdata["player"].AsObject;					
 				}
 				curDeviceId = data["deviceId"].Value;					
-				Debug.Log(RuntimeServices.op_Addition("Parser Device ID ",curDeviceId));				
+				Debug.Log("Parser Device ID " + curDeviceId);				
 				gameId = data["gameId"].Value;
 				
-				Debug.Log(RuntimeServices.op_Addition("Parser Device lgid ", gameId));
+				Debug.Log("Parser Device lgid " + gameId);
 				
 				lastAdId = data["adId"].Value;
 				
-				Debug.Log(RuntimeServices.op_Addition("Parser Device ladid ", lastAdId));
+				Debug.Log("Parser Device ladid " + lastAdId);
 				
 			}
 		}
@@ -130,23 +130,11 @@ public class NetworkHandler : MonoBehaviour
 		
 		// The body is built by string concatenation, so ids containing quotes or backslashes would
 		// produce invalid JSON.
-		string param =
-													RuntimeServices.op_Addition(
-														RuntimeServices.op_Addition(
-															RuntimeServices.op_Addition(
-																RuntimeServices.op_Addition(
-																	RuntimeServices.op_Addition(
-																		RuntimeServices.op_Addition(
-																			RuntimeServices.op_Addition(
-																				RuntimeServices.op_Addition("{\"method\":\"getGameStats\",\"deviceId\":\"", curDeviceId), 
-																				"\",\"socialId\":\"\",\"skin\":1,\"label\":1,\"gameType\":\""), 
-																			Utility.GetGameType()), 
-																		"\",\"versionNumber\":2,\"adId\":\""), 
-																	lastAdId), 
-																"\",\"gameId\":\""), 
-															gameId), 
-														"\"}");		
-		Debug.Log(RuntimeServices.op_Addition("GET_PARAMS: " ,param));
+		string param = "{\"method\":\"getGameStats\",\"deviceId\":\"" + curDeviceId
+			+ "\",\"socialId\":\"\",\"skin\":1,\"label\":1,\"gameType\":\"" + Utility.GetGameType()
+			+ "\",\"versionNumber\":2,\"adId\":\"" + lastAdId
+			+ "\",\"gameId\":\"" + gameId + "\"}";
+		Debug.Log("GET_PARAMS: " + param);
 		StartCoroutine(FetchGetGameRoutine(url, param));
 	}
 	
@@ -171,7 +159,7 @@ public class NetworkHandler : MonoBehaviour
 		
 		if (www.error != null)
 		{
-			Debug.Log(RuntimeServices.op_Addition("Error Server Time data: ", www.error));
+			Debug.Log("Error Server Time data: " + www.error);
 		}
 		else
 		{
@@ -183,7 +171,7 @@ public class NetworkHandler : MonoBehaviour
 			{	
 				if(Constants.DEBUG)
 				{
-					Debug.Log(RuntimeServices.op_Addition("GET-responseData:",responseData));
+					Debug.Log("GET-responseData:" + responseData);
 				}
 				SimpleJSON.JSONNode dataString = parsedObj["data"].AsObject;
 				if(dataString.Value != "undefined")
@@ -243,7 +231,7 @@ public class NetworkHandler : MonoBehaviour
 		
 		if (www.error != null)
 		{
-			Debug.Log(RuntimeServices.op_Addition("Error fetching data: ", www.error));
+			Debug.Log("Error fetching data: " + www.error);
 		}
 		else
 		{
@@ -258,11 +246,11 @@ public class NetworkHandler : MonoBehaviour
 				
 				if(Constants.DEBUG)
 				{
-					Debug.Log(RuntimeServices.op_Addition("GET-responseData:",responseData));
+					Debug.Log("GET-responseData:" + responseData);
 				}
 				
 				int fetchServerState = parser.GetResteState(responseData);
-				Debug.Log(RuntimeServices.op_Addition("Reset state: ", fetchServerState));
+				Debug.Log("Reset state: " + fetchServerState);
 
 				serverGameXP = parser.GetGameXP(responseData);
 				
@@ -324,7 +312,7 @@ public class NetworkHandler : MonoBehaviour
 		{
 			Debug.Log("Network- SaveGameStateRequest");
 		}	
-		string url = RuntimeServices.op_Addition(Constants.BASE_URL, "/state");
+		string url = Constants.BASE_URL + "/state";
 		json requestJson = json._object();
 		
 		requestJson._set("method",json._string("saveGameStats"));
@@ -363,12 +351,12 @@ public class NetworkHandler : MonoBehaviour
 		// The hash covers the state text followed directly by the time, e.g. state "{}" at time
 		// 123 hashes "{}123".
 		string sendTime = Utility.GetTime().ToString();
-		string jsoninput = RuntimeServices.op_Addition(jsonString, sendTime);
+		string jsoninput = jsonString + sendTime;
 		string requestHash = Utility.SHA1_Sum(jsoninput);
 		requestJson._set("requestTime",sendTime);
 		requestJson._set("requestHash",requestHash);
 		requestJson._set("bodyParams",json2);
-		string param = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("{\"method\":\"saveGameStats\",\"gameType\":\"", Utility.GetGameType()), "\",\"deviceId\":"), deviceId), "} ");
+		string param = "{\"method\":\"saveGameStats\",\"gameType\":\"" + Utility.GetGameType() + "\",\"deviceId\":" + deviceId + "} ";
 		string postData = requestJson.stringify();				
 		
 		StartCoroutine(FetchPostRoutine(url, postData));
@@ -396,13 +384,13 @@ public class NetworkHandler : MonoBehaviour
 		{
 			if (Constants.DEBUG)
 			{
-				Debug.Log(RuntimeServices.op_Addition("Error uploading data: ", www.error));
+				Debug.Log("Error uploading data: " + www.error);
 			}				
 		}
 		else
 		{
 			responseData = www.text;
-			Debug.Log(RuntimeServices.op_Addition("save Game response: ", responseData));
+			Debug.Log("save Game response: " + responseData);
 			SimpleJSON.JSONNode parsedObj = SimpleJSON.JSON.Parse(responseData);			
 			responseCode = parsedObj["status"].AsInt;
 			if (responseCode == 2000)
@@ -428,7 +416,7 @@ public class NetworkHandler : MonoBehaviour
 				
 				if(Constants.DEBUG)
 				{
-					Debug.Log(RuntimeServices.op_Addition("POST-responseData:",responseData));
+					Debug.Log("POST-responseData:" + responseData);
 				}
 			}
 			else
@@ -448,18 +436,18 @@ public class NetworkHandler : MonoBehaviour
 			Debug.Log("Network- GetGameConfigRequest");
 		}
 		
-		string url = RuntimeServices.op_Addition(Constants.BASE_URL, "/state");
+		string url = Constants.BASE_URL + "/state";
 		string param = null;
 		
 		// Amazon builds ask for skin 4 and other Android builds for skin 3; the server picks the
 		// config by this value.
 		if(Constants.ANDROID_PACKAGE_NAME == Constants.AMAZON_PACKAGE_NAME)
 		{
-			param = RuntimeServices.op_Addition(RuntimeServices.op_Addition("{\"method\":\"getConfigs\",\"gameId\":\"\",\"gameType\":\"", Utility.GetGameType()), "\",\"skin\":4}");		
+			param = "{\"method\":\"getConfigs\",\"gameId\":\"\",\"gameType\":\"" + Utility.GetGameType() + "\",\"skin\":4}";		
 		}
 		else
 		{
-			param = RuntimeServices.op_Addition(RuntimeServices.op_Addition("{\"method\":\"getConfigs\",\"gameId\":\"\",\"gameType\":\"", Utility.GetGameType()), "\",\"skin\":3}");		
+			param = "{\"method\":\"getConfigs\",\"gameId\":\"\",\"gameType\":\"" + Utility.GetGameType() + "\",\"skin\":3}";		
 			
 		}
 		
@@ -492,7 +480,7 @@ public class NetworkHandler : MonoBehaviour
 		{
 			if (Constants.DEBUG)
 			{
-				Debug.Log(RuntimeServices.op_Addition("Error fetching data: ", www.error));
+				Debug.Log("Error fetching data: " + www.error);
 			}
 				
 		}
@@ -615,7 +603,7 @@ public class NetworkHandler : MonoBehaviour
 				}
 				if(Constants.DEBUG)
 				{
-					Debug.Log(RuntimeServices.op_Addition("GET-responseData:",responseData));
+					Debug.Log("GET-responseData:" + responseData);
 				}
 					
 				// The raw config is saved even if the parsing above failed.
@@ -640,8 +628,8 @@ public class NetworkHandler : MonoBehaviour
 			Debug.Log("Network- GetGameMetaDataRequest");
 		}
 		
-		string url = RuntimeServices.op_Addition(Constants.BASE_URL, "/meta");
-		string param = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("{\"method\":\"getMetadata\",\"gameId\":\"\",\"deviceId\":\"", deviceId), "\",\"socialId\":\"\",\"gameType\":\""), Utility.GetGameType()), "\",\"skin\":1,\"level\":1, \"userType\":1}");
+		string url = Constants.BASE_URL + "/meta";
+		string param = "{\"method\":\"getMetadata\",\"gameId\":\"\",\"deviceId\":\"" + deviceId + "\",\"socialId\":\"\",\"gameType\":\"" + Utility.GetGameType() + "\",\"skin\":1,\"level\":1, \"userType\":1}";
 		
 		StartCoroutine(FetchGetMetaDataRoutine(url, param));		
 	}
@@ -670,7 +658,7 @@ public class NetworkHandler : MonoBehaviour
 		{
 			if (Constants.DEBUG)
 			{
-				Debug.Log(RuntimeServices.op_Addition("Error fetching data: ", www.error));
+				Debug.Log("Error fetching data: " + www.error);
 			}
 				
 		}
@@ -689,7 +677,7 @@ public class NetworkHandler : MonoBehaviour
 				}
 				if(Constants.DEBUG)
 				{
-					Debug.Log(RuntimeServices.op_Addition("GET-responseData:",responseData));
+					Debug.Log("GET-responseData:" + responseData);
 				}
 					
 				Utility.SaveMetaDataLocally(responseData);
@@ -721,7 +709,7 @@ public class NetworkHandler : MonoBehaviour
 			Debug.Log("Network- VerifyInAppPurchaseRequest");
 		}
 		
-		string url = RuntimeServices.op_Addition(Constants.BASE_URL, "/state");
+		string url = Constants.BASE_URL + "/state";
 		string param = "{\"method\":\"verifyInAppPurchase\",\"inAppIdentifier\":\"" + transaction[0] + "\",\"transactionId\":\"" + transaction[1] + "\",\"receipt\":\"" + transaction[2] + "\",\"gameType\":\"" + Utility.GetGameType() + "\"}";
 		StartCoroutine(FetchVerifyInAppRoutine(url, param));
 	}
@@ -748,7 +736,7 @@ public class NetworkHandler : MonoBehaviour
 		{
 			if (Constants.DEBUG)
 			{
-				Debug.Log(RuntimeServices.op_Addition("Error fetching data: ", www.error));
+				Debug.Log("Error fetching data: " + www.error);
 			}
 				
 		}
@@ -757,7 +745,7 @@ public class NetworkHandler : MonoBehaviour
 			responseData = www.text;
 			if(Constants.DEBUG)
 			{
-				Debug.Log(RuntimeServices.op_Addition("GET-responseData: ", responseData));
+				Debug.Log("GET-responseData: " + responseData);
 			}
 				
 			SimpleJSON.JSONNode parsedObj = SimpleJSON.JSON.Parse(responseData);
@@ -776,7 +764,7 @@ public class NetworkHandler : MonoBehaviour
 					
 					if(Constants.DEBUG)
 					{
-						Debug.Log(RuntimeServices.op_Addition("GET-responseData:",responseData));
+						Debug.Log("GET-responseData:" + responseData);
 					}
 						
 					if(productIdentifier != null && productIdentifier.Length > 0)
@@ -838,8 +826,8 @@ public class NetworkHandler : MonoBehaviour
 			Debug.Log("Network- ReceiptConsumed");
 		}
 		
-		string url = RuntimeServices.op_Addition(Constants.BASE_URL, "/state");
-		string param = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("{\"method\":\"receiptConsumed\",\"gameId\":\"\", \"transactionId\":\"", transactionId), "\",\"gameType\":\""), Utility.GetGameType()), "\",\"skin\":2}");		
+		string url = Constants.BASE_URL + "/state";
+		string param = "{\"method\":\"receiptConsumed\",\"gameId\":\"\", \"transactionId\":\"" + transactionId + "\",\"gameType\":\"" + Utility.GetGameType() + "\",\"skin\":2}";		
 		StartCoroutine(FetchReceiptRoutine(url, param));
 		
 	}
@@ -866,7 +854,7 @@ public class NetworkHandler : MonoBehaviour
 		{
 			if (Constants.DEBUG)
 			{
-				Debug.Log(RuntimeServices.op_Addition("Error fetching data: ", www.error));
+				Debug.Log("Error fetching data: " + www.error);
 			}
 				
 		}
@@ -881,7 +869,7 @@ public class NetworkHandler : MonoBehaviour
 			{
 				if (Constants.DEBUG)
 				{
-					Debug.Log(RuntimeServices.op_Addition("GET-responseData:",responseData));
+					Debug.Log("GET-responseData:" + responseData);
 				}
 					
 			}
@@ -902,8 +890,8 @@ public class NetworkHandler : MonoBehaviour
 		}
 			
 		
-		string url = RuntimeServices.op_Addition(Constants.BASE_URL, "/state");
-		string param = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("{\"method\":\"getUserStats\",\"gameId\":\"\",\"deviceId\":\"", deviceId), "\",\"gameType\":\""), Utility.GetGameType()), "\",\"socialId\":\"\",\"skin\":1}");
+		string url = Constants.BASE_URL + "/state";
+		string param = "{\"method\":\"getUserStats\",\"gameId\":\"\",\"deviceId\":\"" + deviceId + "\",\"gameType\":\"" + Utility.GetGameType() + "\",\"socialId\":\"\",\"skin\":1}";
 		StartCoroutine(FetchStatsRoutine(url, param));
 		
 	}
@@ -930,7 +918,7 @@ public class NetworkHandler : MonoBehaviour
 		{
 			if (Constants.DEBUG)
 			{
-				Debug.Log(RuntimeServices.op_Addition("Error fetching data: ", www.error));
+				Debug.Log("Error fetching data: " + www.error);
 			}
 				
 		}
@@ -939,7 +927,7 @@ public class NetworkHandler : MonoBehaviour
 			responseData = www.text;
 			
 			if(Constants.DEBUG)			
-				Debug.Log (RuntimeServices.op_Addition("get UserStats response: ",responseData));
+				Debug.Log ("get UserStats response: " + responseData);
 			
 			SimpleJSON.JSONNode parsedObj = SimpleJSON.JSON.Parse(responseData);
 			
@@ -948,7 +936,7 @@ public class NetworkHandler : MonoBehaviour
 			{
 				if (Constants.DEBUG)
 				{
-					Debug.Log(RuntimeServices.op_Addition("GET-responseData:",responseData));
+					Debug.Log("GET-responseData:" + responseData);
 				}
 				try
 				{

@@ -61,7 +61,7 @@ public class QuitGame : MonoBehaviour {
         int maxRegenInterval;
         int diff;
         if (Constants.DEBUG) {
-            Debug.Log(RuntimeServices.op_Addition("On Pause Called:  ", pause));
+            Debug.Log("On Pause Called:  " + pause);
         }
 
         if (pause) {
@@ -69,28 +69,28 @@ public class QuitGame : MonoBehaviour {
             // again.
             CoinGenerationController.checkGenerateOfflineCoin = false;
             if (Application.internetReachability != NetworkReachability.NotReachable) {
-                Debug.Log(RuntimeServices.op_Addition("Forground time while going to BG: ==== ", this.foregroundTime.ToString()));
+                Debug.Log("Forground time while going to BG: ==== " + this.foregroundTime.ToString());
                 now = Utility.GetTime();
-                Debug.Log(RuntimeServices.op_Addition("current time while going to BG: ==== ", now.ToString()));
+                Debug.Log("current time while going to BG: ==== " + now.ToString());
                 // Elapsed time in the foreground is added to the launch time, so the closing time
                 // follows the server clock when one was stored. Example: launch at 10:00, paused
                 // after 25 minutes, closing time 10:25.
                 timeDifferenceOfLaunchAndBackground = now.Subtract(this.foregroundTime);
-                Debug.Log(RuntimeServices.op_Addition("timeDifferenceOfLaunchAndBackground ==== ", timeDifferenceOfLaunchAndBackground));
+                Debug.Log("timeDifferenceOfLaunchAndBackground ==== " + timeDifferenceOfLaunchAndBackground);
                 serverTimeAtLaunch = default(System.DateTime);
                 // Without a stored server time the device clock is the base instead.
                 if (PlayerPrefs.GetInt(Constants.IS_SERVER_TIME, 0) == 1) {
                     serverTimeAtLaunch = System.DateTime.Parse(PlayerPrefs.GetString(Constants.SERVER_TIME, Utility.GetTime().ToString()));
-                    Debug.Log(RuntimeServices.op_Addition("Alex Log || Server Time on pause : ", serverTimeAtLaunch));
+                    Debug.Log("Alex Log || Server Time on pause : " + serverTimeAtLaunch);
                 } else {
                     serverTimeAtLaunch = Utility.GetTime();
-                    Debug.Log(RuntimeServices.op_Addition("Alex Log || Device Time on pause : ", serverTimeAtLaunch));
+                    Debug.Log("Alex Log || Device Time on pause : " + serverTimeAtLaunch);
                 }
 
-                Debug.Log(RuntimeServices.op_Addition("server time at launch", serverTimeAtLaunch.ToString()));
+                Debug.Log("server time at launch" + serverTimeAtLaunch.ToString());
                 gameClosingTime = serverTimeAtLaunch.Add(timeDifferenceOfLaunchAndBackground);
                 PlayerPrefs.SetString(Constants.SAVE_STATE_TIME, gameClosingTime.ToString());
-                Debug.Log(RuntimeServices.op_Addition("GameClosingTime : ==== ", gameClosingTime.ToString()));
+                Debug.Log("GameClosingTime : ==== " + gameClosingTime.ToString());
             }
 
             NotificationCenter.DefaultCenter().PostNotification(this, "RateAppDialogNo");
@@ -101,17 +101,17 @@ public class QuitGame : MonoBehaviour {
             this.foregroundTime = Utility.GetTime();
             // With no stored last play time the current time is the fallback, so diff is about
             // zero and no offline coins are flagged.
-            lastPlayedTime = System.DateTime.Parse(PlayerPrefs.GetString(Constants.LAST_PLAY_TIME_STR, RuntimeServices.op_Addition(string.Empty, System.DateTime.Now)));
+            lastPlayedTime = System.DateTime.Parse(PlayerPrefs.GetString(Constants.LAST_PLAY_TIME_STR, string.Empty + System.DateTime.Now));
             maxRegenInterval = 60;
             diff = (int) this.foregroundTime.Subtract(lastPlayedTime).TotalSeconds;
-            Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("** TimeDifference: ", diff), "restart-interval :"), maxRegenInterval * 2));
+            Debug.Log("** TimeDifference: " + diff + "restart-interval :" + maxRegenInterval * 2);
             // Offline coins are flagged only after at least 60 seconds away; the logged restart
             // interval is twice that and is not what gets tested.
             if (diff >= maxRegenInterval) {
                 CoinGenerationController.checkGenerateOfflineCoin = true;
             }
 
-            Debug.Log(RuntimeServices.op_Addition("Forground time: ==== ", this.foregroundTime.ToString()));
+            Debug.Log("Forground time: ==== " + this.foregroundTime.ToString());
             NotificationCenter.DefaultCenter().PostNotification(this, "GenerateOfflineCoin");
             NotificationCenter.DefaultCenter().PostNotification(this, "ScheduleSaveGameStateLocally");
             StartCoroutine(EnablePrizeSetCompletionNotification());
@@ -139,7 +139,7 @@ public class QuitGame : MonoBehaviour {
         }
 
         var now = Utility.GetTime();
-        PlayerPrefs.SetString(Constants.LAST_PLAY_TIME_STR, RuntimeServices.op_Addition(string.Empty, now));
+        PlayerPrefs.SetString(Constants.LAST_PLAY_TIME_STR, string.Empty + now);
         PlayerPrefs.Save();
         if (PlayerPrefs.GetInt(Constants.PUSH_NOTIFICATION, 1) == 1) {
             GameStateController gameStateController;
@@ -153,7 +153,7 @@ public class QuitGame : MonoBehaviour {
             // 20.
             coinDifference = coinRegenLimit - coinsOnVault;
             if (Constants.DEBUG) {
-                Debug.Log(RuntimeServices.op_Addition("Coin Diff ", coinDifference));
+                Debug.Log("Coin Diff " + coinDifference);
             }
 
             int intervalForPrizeRedeemEvent;
@@ -162,7 +162,7 @@ public class QuitGame : MonoBehaviour {
                 // 60 = 1200.
                 intervalForPrizeRedeemEvent = gameStateController.GetOfflineCoinRegenInterval() * coinDifference;
                 if (Constants.DEBUG) {
-                    Debug.Log(RuntimeServices.op_Addition("calculated time ", intervalForPrizeRedeemEvent));
+                    Debug.Log("calculated time " + intervalForPrizeRedeemEvent);
                 }
             }
 
@@ -208,7 +208,7 @@ public class QuitGame : MonoBehaviour {
         for (int i = 0; i < ForLoopSize; i++) {
             count = 0;
             for (int j = 1; j < 5; j++) {
-                if (prizeItemsHash.Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(prizeItems[i].ToString(), ","), j))) {
+                if (prizeItemsHash.Contains(prizeItems[i].ToString() + "," + j)) {
                     count++;
                 }
             }

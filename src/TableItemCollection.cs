@@ -89,7 +89,7 @@ public class TableItemCollection : MonoBehaviour {
                 } else {
                     if (this.tag == "SpecialCoins") {
                         string key;
-                        key = RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tableItem.GetItemType(), ","), this.tableItem.GetSubType());
+                        key = this.tableItem.GetItemType() + "," + this.tableItem.GetSubType();
                         if (key == Constants.KIIP_COIN) {
                             // Clearing this flag lets another Kiip coin be spawned.
                             PlayerPrefs.SetInt(Constants.IS_KIIP_ON_TABLE, 0);
@@ -111,7 +111,7 @@ public class TableItemCollection : MonoBehaviour {
                             // The on-table prize count and hash must stay in step with the
                             // destroyed object.
                             this.gameStateController.DecrementPrizeOnTableCount();
-                            this.gameStateController.UpdatePrizesOnTableHash(RuntimeServices.op_Addition(RuntimeServices.op_Addition(prizeItem.GetItemType(), ","), prizeItem.GetSubType()), 0);
+                            this.gameStateController.UpdatePrizesOnTableHash(prizeItem.GetItemType() + "," + prizeItem.GetSubType(), 0);
                             Destroy(this.gameObject);
                             Resources.UnloadUnusedAssets();
                         }
@@ -183,10 +183,10 @@ public class TableItemCollection : MonoBehaviour {
         } else {
             if (this.gameObject.tag == "SpecialCoins") {
                 string key;
-                key = RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tableItem.GetItemType(), ","), this.tableItem.GetSubType());
+                key = this.tableItem.GetItemType() + "," + this.tableItem.GetSubType();
                 HandleSpecialCoin(key);
                 NotificationCenter.DefaultCenter().PostNotification(this, "DisplaySpecialCoinPopup", this.tableItem.GetItemType());
-                Debug.Log(RuntimeServices.op_Addition("AFTER ---------------KIIIIIP    ", this.tableItem.GetItemType()));
+                Debug.Log("AFTER ---------------KIIIIIP    " + this.tableItem.GetItemType());
                 this.isSliderSoundPlayed = false;
                 this.isSoundPlayed = false;
                 if (key == Constants.GIANT_COIN) {
@@ -194,7 +194,7 @@ public class TableItemCollection : MonoBehaviour {
                 }
 
                 this.specialCoinGenerationController.AddSpecialCoinInPool(key, this.gameObject);
-                Debug.Log(RuntimeServices.op_Addition("Daily Challenge + ", DailyChallengeController.GetDailyChallengeController().IsChallengeAvailable()));
+                Debug.Log("Daily Challenge + " + DailyChallengeController.GetDailyChallengeController().IsChallengeAvailable());
                 if (DailyChallengeController.GetDailyChallengeController().IsChallengeAvailable()) {
                     this.dailyChallengeController.UpdateDailyChallengeStatus(Constants.TASK_TYPE_SPECIAL_COIN, this.tableItem.GetItemType(), 1);
                 }
@@ -205,7 +205,7 @@ public class TableItemCollection : MonoBehaviour {
                     PrizeItem tempPrizeItem;
                     int minPrizeCount;
                     prizeItem = (PrizeItem) this.tableItem;
-                    key = RuntimeServices.op_Addition(RuntimeServices.op_Addition(prizeItem.GetItemType(), ","), prizeItem.GetSubType());
+                    key = prizeItem.GetItemType() + "," + prizeItem.GetSubType();
                     // The prize is added before its count is compared, so the window opens on the
                     // pickup that reaches the minimum exactly.
                     this.gameStateController.AddPrize(prizeItem);
@@ -256,7 +256,7 @@ public class TableItemCollection : MonoBehaviour {
                 string key;
                 this.isSliderSoundPlayed = false;
                 this.isSoundPlayed = false;
-                key = RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tableItem.GetItemType(), ","), this.tableItem.GetSubType());
+                key = this.tableItem.GetItemType() + "," + this.tableItem.GetSubType();
                 if (key == Constants.GIANT_COIN) {
                     this.gameObject.SendMessage("SetGiantShakeFlag", false);
                 } else {
@@ -270,7 +270,7 @@ public class TableItemCollection : MonoBehaviour {
                 if (this.gameObject.tag == "Prizes") {
                     PrizeItem prizeItem;
                     prizeItem = (PrizeItem) this.tableItem;
-                    this.gameStateController.UpdatePrizesOnTableHash(RuntimeServices.op_Addition(RuntimeServices.op_Addition(prizeItem.GetItemType(), ","), prizeItem.GetSubType()), 0);
+                    this.gameStateController.UpdatePrizesOnTableHash(prizeItem.GetItemType() + "," + prizeItem.GetSubType(), 0);
                     this.gameStateController.DecrementPrizeOnTableCount();
                 }
 
@@ -295,7 +295,7 @@ public class TableItemCollection : MonoBehaviour {
         for (int i = 0; i < ForLoopSize; i++) {
             count = 0;
             for (int j = 1; j < 5; j++) {
-                if (this.prizes.Contains(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.prizeArray[i].ToString(), ","), j))) {
+                if (this.prizes.Contains(this.prizeArray[i].ToString() + "," + j)) {
                     count += 1;
                 }
             }

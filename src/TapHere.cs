@@ -101,7 +101,7 @@ public class TapHere : MonoBehaviour {
     }
 
     public virtual void serviceNotReadyHandler(string error) {
-        Debug.Log(RuntimeServices.op_Addition("Game Circle Loader----Service is not ready----", error));
+        Debug.Log("Game Circle Loader----Service is not ready----" + error);
     }
 
     public virtual void serviceReadyHandler() {
