@@ -16,9 +16,9 @@ public class Cabinet : MonoBehaviour
 		
     public virtual void Start() 
     {
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "PrizeCabinetEventHandler");
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "HidePrizeCabinet");
-		NotificationCenter.DefaultCenter().AddObserver((object)this, "SetPage");
+        NotificationCenter.DefaultCenter().AddObserver(this, "PrizeCabinetEventHandler");
+        NotificationCenter.DefaultCenter().AddObserver(this, "HidePrizeCabinet");
+		NotificationCenter.DefaultCenter().AddObserver(this, "SetPage");
         UpdatePaginationUI();
     }
 
@@ -31,13 +31,13 @@ public class Cabinet : MonoBehaviour
             if (infoMsg == "next-btn" && currentPage < 3) 
             {
                 currentPage++;
-                NotificationCenter.DefaultCenter().PostNotification((object)this, "PlaySwipeSound");
+                NotificationCenter.DefaultCenter().PostNotification(this, "PlaySwipeSound");
             }
 
             if (infoMsg == "prev-btn" && currentPage > 0) 
             {
                 currentPage--;
-                NotificationCenter.DefaultCenter().PostNotification((object)this, "PlaySwipeSound");
+                NotificationCenter.DefaultCenter().PostNotification(this, "PlaySwipeSound");
             }
 
             // NextPage runs even when the page did not change, and input is then locked until

@@ -14,11 +14,11 @@ public class CabinetEventsHandler : MonoBehaviour
         switch (name) 
         {
             case "close-btn":
-                NotificationCenter.DefaultCenter().PostNotification((object)this, "ClosePopups");
+                NotificationCenter.DefaultCenter().PostNotification(this, "ClosePopups");
                 break;
             case "prev-btn":
             case "next-btn":
-                NotificationCenter.DefaultCenter().PostNotification((object)this, "PrizeCabinetEventHandler", gameObject.name);
+                NotificationCenter.DefaultCenter().PostNotification(this, "PrizeCabinetEventHandler", gameObject.name);
                 break;
             case "redemption_101":
             case "redemption_102":
@@ -35,14 +35,14 @@ public class CabinetEventsHandler : MonoBehaviour
                 if (gameObject.transform.tag == "Enabled") 
                 {
                     if (PlayerPrefs.GetInt(Constants.SOUND, 1) == 1)
-                        NotificationCenter.DefaultCenter().PostNotification((object)this, "PlayRedeemSound");
+                        NotificationCenter.DefaultCenter().PostNotification(this, "PlayRedeemSound");
 
                     gameObject.transform.tag = "Disabled";
                     // The prize id is the part after the underscore, e.g. "redemption_104" gives
                     // "104".
                     string[] redeemBtnArr = name.Split('_');
-                    NotificationCenter.DefaultCenter().PostNotification((object)this, "RedeemPrize", redeemBtnArr[1]); 
-                    NotificationCenter.DefaultCenter().PostNotification((object)this, "UpdateLabels");
+                    NotificationCenter.DefaultCenter().PostNotification(this, "RedeemPrize", redeemBtnArr[1]); 
+                    NotificationCenter.DefaultCenter().PostNotification(this, "UpdateLabels");
                 }
                 break;            
         }

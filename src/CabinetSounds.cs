@@ -8,7 +8,7 @@ public class CabinetSounds : MonoBehaviour
 
     public virtual void Start() 
     {
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "PlaySwipeSound");
+        NotificationCenter.DefaultCenter().AddObserver(this, "PlaySwipeSound");
     }
 
     /// <summary>

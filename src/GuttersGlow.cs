@@ -36,7 +36,7 @@ public class GuttersGlow : MonoBehaviour {
     /// colorStart.
     /// </summary>
     public virtual void GutterGlowNotification( Notification notification) {
-        this.bucketFlag = RuntimeServices.UnboxBoolean(notification.data);
+        this.bucketFlag = (bool)notification.data;
         if (this.bucketFlag) {
             StartCoroutine(GutterGlow());
         } else {

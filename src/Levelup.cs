@@ -85,7 +85,7 @@ public class Levelup : MonoBehaviour
 		HUD.gameObject.SetActive(false);
         levelUpPaenl.gameObject.SetActive(true);
 		var _notification = notification.data;
-		var type = (_notification is string) ? (string)_notification : (string)Convert.ToString(_notification);
+		var type = (_notification is string) ? (string)_notification : Convert.ToString(_notification);
 		// Stores the reward type; HideLevelUp resets it to empty after posting the reward.
 		PlayerPrefs.SetString(Constants.SHOW_LEVEL_UP, type);
 		// Set all coin sprites to false

@@ -26,10 +26,10 @@ public class PopupController : MonoBehaviour
 
     public virtual void Start() 
     {
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "DisplayCoinPopup");
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "DisplayPrizePopup");
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "DisplayLevelPopup");
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "DisplaySpecialCoinPopup");
+        NotificationCenter.DefaultCenter().AddObserver(this, "DisplayCoinPopup");
+        NotificationCenter.DefaultCenter().AddObserver(this, "DisplayPrizePopup");
+        NotificationCenter.DefaultCenter().AddObserver(this, "DisplayLevelPopup");
+        NotificationCenter.DefaultCenter().AddObserver(this, "DisplaySpecialCoinPopup");
        
         probabilityController = ProbabilityController.GetProbabilityController();
         Invoke("RomoveAnchor", 1);

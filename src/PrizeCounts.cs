@@ -15,8 +15,8 @@ public class PrizeCounts : MonoBehaviour
 
     public virtual void Start() 
     {
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "AnimateButton");
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "UpdateLabels");
+        NotificationCenter.DefaultCenter().AddObserver(this, "AnimateButton");
+        NotificationCenter.DefaultCenter().AddObserver(this, "UpdateLabels");
         prizes = MetaDataController.GetMetaDataController().GetMetaDataInstance().GetPrizeItems();
         System.Collections.IEnumerator enumerator = prizes.GetEnumerator();
         while (enumerator.MoveNext()) 

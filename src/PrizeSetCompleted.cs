@@ -11,7 +11,7 @@ public class PrizeSetCompleted : MonoBehaviour
 
     public virtual void Start() 
     {
-        NotificationCenter.DefaultCenter().AddObserver((object)this, "OpenPrizeWindow");
+        NotificationCenter.DefaultCenter().AddObserver(this, "OpenPrizeWindow");
         redemptionSequence[0] = 103;
         redemptionSequence[1] = 102;
         redemptionSequence[2] = 110;
@@ -41,15 +41,15 @@ public class PrizeSetCompleted : MonoBehaviour
         {
         // Three sets per page. For example, position 9 (set 107) gives page 3, the last page.
         int pageNumber = index / 3;
-        NotificationCenter.DefaultCenter().PostNotification((object)this, "HideCoinPopup");
-        NotificationCenter.DefaultCenter().PostNotification((object)this, "ClosePopups");
-        NotificationCenter.DefaultCenter().PostNotification((object)this, "ShowPrizeCabinet");
+        NotificationCenter.DefaultCenter().PostNotification(this, "HideCoinPopup");
+        NotificationCenter.DefaultCenter().PostNotification(this, "ClosePopups");
+        NotificationCenter.DefaultCenter().PostNotification(this, "ShowPrizeCabinet");
         // Brief wait so the cabinet is shown before the page is set.
         yield return new WaitForSeconds(0.01F);
-        NotificationCenter.DefaultCenter().PostNotification((object)this, "SetPage", pageNumber);
+        NotificationCenter.DefaultCenter().PostNotification(this, "SetPage", pageNumber);
         // Waits about as long as the one-second page tween before punching the button.
         yield return new WaitForSeconds(1);
-        NotificationCenter.DefaultCenter().PostNotification((object)this, "AnimateButton", index);
+        NotificationCenter.DefaultCenter().PostNotification(this, "AnimateButton", index);
         }
         
 

@@ -61,7 +61,6 @@ public class ShakeMeter : MonoBehaviour
 	
 	public virtual void Shake()
 	{
-		ShakeMeter self = this;
 		// A zero meter is re-read from the saved shake points before the threshold check.
 		if(shakeMultiplier == 0)
 			shakeMultiplier = gameStateController.GetUserStats().GetShakePoints();
@@ -73,11 +72,11 @@ public class ShakeMeter : MonoBehaviour
 		if(shakeMultiplier >= 0.35f)
 		{
 			Handheld.Vibrate();
-			self.ShakeTable();
-			self.ShakeCamera();
-			self.ShakeCoins();	
-			self.ShakePrizes();
-			self.ShakeSpecialCoin();
+			ShakeTable();
+			ShakeCamera();
+			ShakeCoins();	
+			ShakePrizes();
+			ShakeSpecialCoin();
 			shakeParticle.active = false;
 			// The meter is reset only after the forces are applied, because every shake step
 			// scales by shakeMultiplier.
@@ -93,17 +92,16 @@ public class ShakeMeter : MonoBehaviour
 	/// </summary>
 	public virtual void GiantShake(Notification notification)
 	{
-		ShakeMeter self = this;
 		float shakeMultiplier_Old = shakeMultiplier;
 		// notification.data must box a float.
-		shakeMultiplier=RuntimeServices.UnboxSingle(notification.data);
+		shakeMultiplier=(float)notification.data;
 		
 		Handheld.Vibrate();
-		self.ShakeTable();
-		self.ShakeCamera();
-		self.ShakeCoins();
-		self.ShakePrizes();
-		self.ShakeSpecialCoin();
+		ShakeTable();
+		ShakeCamera();
+		ShakeCoins();
+		ShakePrizes();
+		ShakeSpecialCoin();
 		Handheld.Vibrate();
 		shakeMultiplier = shakeMultiplier_Old;
 	}
@@ -154,7 +152,7 @@ public class ShakeMeter : MonoBehaviour
 	}
 	public virtual void IncrementShakeMultiplier(Notification notification)
 	{
-		int value = RuntimeServices.UnboxInt32(notification.data);
+		int value = (int)notification.data;
 		// A full meter takes no more, and the save and UI update are skipped. Each unit adds 1/50,
 		// so 10 adds 0.2. The result is clamped to 1.
 		if(shakeMultiplier < 1)

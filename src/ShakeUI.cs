@@ -26,7 +26,7 @@ public class ShakeUI : MonoBehaviour
 	public virtual void UpdateShakeBar( float shakePoints )
 	{
 		float oldShakePoints= this.shakePoints;
-		this.shakePoints = (float)shakePoints;
+		this.shakePoints = shakePoints;
 		// The charge sound plays only when crossing up to 0.35, not while staying above it.
 		if(PlayerPrefs.GetInt(Constants.SOUND, 1) == 1 && oldShakePoints < 0.35f && this.shakePoints >= 0.35f)
 			this.GetComponent<AudioSource>().Play();
@@ -49,7 +49,7 @@ public class ShakeUI : MonoBehaviour
 		
 		shakeSprite[setVisible].depth = 2;
 		// The fill is the raw meter value, not rescaled per band.
-		shakeSprite[setVisible].fillAmount =  (float) shakePoints;
+		shakeSprite[setVisible].fillAmount =  shakePoints;
 		UpdateParticles();
 		UpdateSoundClips();
 	}

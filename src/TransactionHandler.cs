@@ -28,15 +28,15 @@ public class TransactionHandler : MonoBehaviour
 
     public virtual void TransactionCancelled()
     {
-        NotificationCenter.DefaultCenter().PostNotification((object)this, "ClosePopups");
+        NotificationCenter.DefaultCenter().PostNotification(this, "ClosePopups");
     }
 
     public virtual void TransactionFailed(string errorMsg)
     {
-        NotificationCenter.DefaultCenter().PostNotification((object)this, "ShowDialog");
+        NotificationCenter.DefaultCenter().PostNotification(this, "ShowDialog");
         // The status text carries a ";0" suffix, which the ShowStatusDialog receiver parses along
         // with the message.
-        NotificationCenter.DefaultCenter().PostNotification((object)this, "ShowStatusDialog", errorMsg + ";0");
+        NotificationCenter.DefaultCenter().PostNotification(this, "ShowStatusDialog", errorMsg + ";0");
     }
 
     public virtual void AddToTransactionHash()

@@ -20,7 +20,7 @@ public class UpdatePopUp : MonoBehaviour{
 	
 	public virtual void ShowUpdatePopup(Notification notification){
 		// The notification data is the store URL, kept for OpenItune.
-		this.URL = (string)RuntimeServices.Coerce(notification.data, typeof(string));
+		this.URL = (string)notification.data;
 		popup.transform.gameObject.SetActive (true);
 		yesBtn.transform.gameObject.SetActive (true);
 		noBtn.transform.gameObject.SetActive (true);
@@ -30,7 +30,7 @@ public class UpdatePopUp : MonoBehaviour{
 	}
 	
 	public virtual void ShowUpdatePopupForce(Notification notification){
-		this.URL =  (string)RuntimeServices.Coerce(notification.data, typeof(string));
+		this.URL =  (string)notification.data;
 		popup.transform.gameObject.SetActive (true);
 		yesBtn.transform.gameObject.SetActive (true);
 		// The forced prompt hides No and centres Yes, so the only way out is OpenItune, which
