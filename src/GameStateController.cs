@@ -253,7 +253,7 @@ public class GameStateController : MonoBehaviour
 			GameObject gameObject = new GameObject("Game State Controller");
 			gameStateController = (GameStateController)gameObject.AddComponent(typeof(GameStateController));
 			gameStateController.gameStateInstance = new GameState();
-			if (RuntimeServices.EqualityOperator(coinsPool, null))
+			if (coinsPool == null)
 			{
 				coinsPool = new Hashtable();
 			}
@@ -300,13 +300,13 @@ public class GameStateController : MonoBehaviour
 
 	public virtual void IncrementCoins(Notification notification)
 	{
-		int noOfCoinsToIncrement = RuntimeServices.UnboxInt32(notification.data);
+		int noOfCoinsToIncrement = (int)notification.data;
 		IncrementCoins(noOfCoinsToIncrement);
 	}
 
 	public virtual void DecrementCoins(Notification notification)
 	{
-		int noOfCoinsToDecrement = RuntimeServices.UnboxInt32(notification.data);
+		int noOfCoinsToDecrement = (int)notification.data;
 		DecrementCoins(noOfCoinsToDecrement);
 	}
 
@@ -315,10 +315,10 @@ public class GameStateController : MonoBehaviour
 	/// </summary>
 	public virtual void IncrementCoins(int noOfCoinsToIncrement)
 	{
-		if (!RuntimeServices.EqualityOperator(gameStateInstance, null) && noOfCoinsToIncrement > 0)
+		if (gameStateInstance != null && noOfCoinsToIncrement > 0)
 		{
-			int num = gameStateInstance.GetUserStats().GetCoins() + noOfCoinsToIncrement;
-			SetCoins(num);
+			int coins = gameStateInstance.GetUserStats().GetCoins() + noOfCoinsToIncrement;
+			SetCoins(coins);
 			isGameStateChanged = true;
 		}
 	}
@@ -329,12 +329,12 @@ public class GameStateController : MonoBehaviour
 	/// </summary>
 	public virtual void DecrementCoins(int noOfCoinsToDecrement)
 	{
-		if (!RuntimeServices.EqualityOperator(gameStateInstance, null) && noOfCoinsToDecrement > 0)
+		if (gameStateInstance != null && noOfCoinsToDecrement > 0)
 		{
-			int num = gameStateInstance.GetUserStats().GetCoins() - noOfCoinsToDecrement;
-			if (num >= 0)
+			int coins = gameStateInstance.GetUserStats().GetCoins() - noOfCoinsToDecrement;
+			if (coins >= 0)
 			{
-				SetCoins(num);
+				SetCoins(coins);
 				isGameStateChanged = true;
 			}
 		}
@@ -342,7 +342,7 @@ public class GameStateController : MonoBehaviour
 
 	public virtual void IncrementXp(Notification notification)
 	{
-		int noOfXpToIncrement = RuntimeServices.UnboxInt32(notification.data);
+		int noOfXpToIncrement = (int)notification.data;
 		IncrementXp(noOfXpToIncrement);
 	}
 
@@ -352,15 +352,15 @@ public class GameStateController : MonoBehaviour
 	/// </summary>
 	public virtual void IncrementXp(int noOfXpToIncrement)
 	{
-		if (!RuntimeServices.EqualityOperator(gameStateInstance, null) && noOfXpToIncrement > 0)
+		if (gameStateInstance != null && noOfXpToIncrement > 0)
 		{
 			if (hudScriptInstance == null)
 			{
 				hudScriptInstance = (HUDScript)GameObject.FindGameObjectWithTag("MainCamera").GetComponent("HUDScript");
 			}
 			hudScriptInstance.IncrementHUDLocalXp(noOfXpToIncrement);
-			int num = gameStateInstance.GetUserStats().GetXp() + noOfXpToIncrement;
-			SetXp(num);
+			int xp = gameStateInstance.GetUserStats().GetXp() + noOfXpToIncrement;
+			SetXp(xp);
 			UpdateLevelIfRequired();
 			isGameStateChanged = true;
 		}
@@ -463,7 +463,6 @@ public class GameStateController : MonoBehaviour
 		int level = gameStateInstance.GetUserStats().GetLevel();
 		int xp = gameStateInstance.GetUserStats().GetXp();
 		Level currentLevelMetaData = gameStateInstance.GetCurrentLevelMetaData();
-		int num = level % levelUpRewardCycle.length;
 		if (xp >= currentLevelMetaData.GetRequiredXp())
 		{
 			if (specialCoinGenerationController == null)
@@ -498,28 +497,27 @@ public class GameStateController : MonoBehaviour
 	public virtual string LevelUpMessage(string key, int level)
 	{
 		string result = string.Empty;
-		string text = key;
-		if (text == "1")
+		if (key == "1")
 		{
 			result = StringConstants.LEVEL_UP_MSG;
 		}
-		else if (text == Constants.WALL_COIN)
+		else if (key == Constants.WALL_COIN)
 		{
 			result = StringConstants.WALL_COIN_MSG;
 		}
-		else if (text == Constants.SHOWER_COIN)
+		else if (key == Constants.SHOWER_COIN)
 		{
 			result = StringConstants.COIN_SHOWER_MSG;
 		}
-		else if (text == Constants.RED_COIN)
+		else if (key == Constants.RED_COIN)
 		{
 			result = StringConstants.GIANT_COIN_MSG;
 		}
-		else if (text == Constants.SILVER_COIN)
+		else if (key == Constants.SILVER_COIN)
 		{
 			result = StringConstants.SILVER_COIN_MSG;
 		}
-		else if (text == Constants.LUCKY_COIN)
+		else if (key == Constants.LUCKY_COIN)
 		{
 			result = StringConstants.LUCKY_COIN_MSG;
 		}
@@ -552,10 +550,10 @@ public class GameStateController : MonoBehaviour
 				// special coin.
 				regenLimit++;
 			}
-			int num = levelNo + 1;
-			int num2 = (int)Mathf.Round(75.024f * Mathf.Exp(0.0198f * (float)(num + 1)));
-			int num3 = (int)(currentLevelMetaData.GetRequiredXp() + (long)num2);
-			level = new Level(num3, num, string.Empty, 4, regenLimit);
+			int nextLevelNo = levelNo + 1;
+			int xpStep = (int)Mathf.Round(75.024f * Mathf.Exp(0.0198f * (nextLevelNo + 1)));
+			int nextRequiredXp = (int)(currentLevelMetaData.GetRequiredXp() + xpStep);
+			level = new Level(nextRequiredXp, nextLevelNo, string.Empty, 4, regenLimit);
 			// The coin regen limit follows the newest generated level.
 			SetCoinRegenLimit(regenLimit);
 			int requiredXp = (int)currentLevelMetaData.GetRequiredXp();
@@ -563,7 +561,7 @@ public class GameStateController : MonoBehaviour
 			metaDataController.AddNewLevel(level);
 			// The new threshold is always the old one plus a positive step, so the loop ends after
 			// a single level.
-			if (requiredXp <= num3)
+			if (requiredXp <= nextRequiredXp)
 			{
 				break;
 			}
@@ -580,31 +578,19 @@ public class GameStateController : MonoBehaviour
 		if (shouldGenerateSpecialCoin)
 		{
 			shouldGenerateSpecialCoin = false;
-			SpecialCoinGenerationController specialCoinGenerationController = this.specialCoinGenerationController;
-			object obj = levelUpRewardCycle[rewardIndex];
-			if (!(obj is string))
-			{
-				obj = RuntimeServices.Coerce(obj, typeof(string));
-			}
 			// Fixed drop point above the table used for level-up reward coins.
-			specialCoinGenerationController.GenerateSpecialCoin((string)obj, new Vector3(0f, 6f, -0.9f));
+			specialCoinGenerationController.GenerateSpecialCoin((string)levelUpRewardCycle[rewardIndex], new Vector3(0f, 6f, -0.9f));
 		}
 	}
 
 	public virtual void SpawnTableState(Array tableItemsList)
 	{
-		GameStateController gameStateController = this;
 		int length = tableItemsList.length;
 		TableStateItem tableStateItem = null;
 		for (int i = 0; i < length; i++)
 		{
-			object obj = tableItemsList[i];
-			if (!(obj is TableStateItem))
-			{
-				obj = RuntimeServices.Coerce(obj, typeof(TableStateItem));
-			}
-			tableStateItem = (TableStateItem)obj;
-			gameStateController.GenerateTableState(tableStateItem, i);
+			tableStateItem = (TableStateItem)tableItemsList[i];
+			GenerateTableState(tableStateItem, i);
 		}
 	}
 
@@ -615,60 +601,52 @@ public class GameStateController : MonoBehaviour
 	/// </summary>
 	private void GenerateTableState(TableStateItem tableStateItem, int count)
 	{
-		GameObject gameObject = GameObject.Find("ParentCoin");
-		GameObject gameObject2 = null;
-		Vector3 position = default(Vector3);
-		Vector3 localScale = default(Vector3);
-		Quaternion rotation = default(Quaternion);
-		Transform transform = null;
-		int num = default(int);
-		string subType = null;
+		GameObject parentCoin = GameObject.Find("ParentCoin");
 		TableItem tableItem = null;
 		SpecialCoinItem specialCoinItem = null;
 		PrizeItem prizeItem = null;
-		GameObject gameObject3 = null;
+		GameObject prefab = null;
 		Texture texture = null;
-		Vector3 zero = Vector3.zero;
-		transform = tableStateItem.GetTransform();
-		position = transform.position;
-		localScale = transform.localScale;
-		rotation = transform.rotation;
-		num = tableStateItem.GetCategory();
-		subType = tableStateItem.GetItemType() + "," + tableStateItem.GetSubType();
-		string text = string.Empty;
-		if (num == Constants.COIN_TYPE)
+		Vector3 scale = Vector3.zero;
+		Transform transform = tableStateItem.GetTransform();
+		Vector3 position = transform.position;
+		Quaternion rotation = transform.rotation;
+		int category = tableStateItem.GetCategory();
+		string key = tableStateItem.GetItemType() + "," + tableStateItem.GetSubType();
+		string itemTag = string.Empty;
+		if (category == Constants.COIN_TYPE)
 		{
-			tableItem = MetaDataController.GetMetaDataController().GetTableItem(subType);
+			tableItem = MetaDataController.GetMetaDataController().GetTableItem(key);
 			if (basicCoinPrefab == null)
 			{
 				basicCoinPrefab = (GameObject)Resources.Load(Constants.RESOURCE_PATH + tableItem.GetPrefabName());
 			}
-			gameObject3 = basicCoinPrefab;
-			text = "Coins";
+			prefab = basicCoinPrefab;
+			itemTag = "Coins";
 		}
-		else if (num == Constants.PRIZE_TYPE)
+		else if (category == Constants.PRIZE_TYPE)
 		{
-			prizeItem = MetaDataController.GetMetaDataController().GetPrizeItem(subType);
+			prizeItem = MetaDataController.GetMetaDataController().GetPrizeItem(key);
 			prizePrefab = (GameObject)Resources.Load(Constants.RESOURCE_PATH + prizeItem.GetPrefabPath() + prizeItem.GetPrefabName());
 			texture = (Texture)Resources.Load(Constants.RESOURCE_PATH + prizeItem.GetPrefabPath() + prizeItem.GetImageName());
-			gameObject3 = prizePrefab;
-			text = "Prizes";
+			prefab = prizePrefab;
+			itemTag = "Prizes";
 			// Prizes restored from a save are counted and recorded as being on the table, the same
 			// as newly dropped prizes.
 			IncrementPrizeOnTableCount();
 			gameStateController.UpdatePrizesOnTableHash(prizeItem.GetItemType() + "," + prizeItem.GetSubType(), prizeItem.GetSubType());
 		}
-		else if (num == Constants.SPECIAL_COIN_TYPE)
+		else if (category == Constants.SPECIAL_COIN_TYPE)
 		{
-			specialCoinItem = MetaDataController.GetMetaDataController().GetSpecialCoinItem(subType);
+			specialCoinItem = MetaDataController.GetMetaDataController().GetSpecialCoinItem(key);
 			specialCoinPrefab = (GameObject)Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetPrefabName());
 			// Every special coin except the giant one is forced to a fixed scale. The giant coin
 			// keeps its prefab scale.
-			if (subType != Constants.GIANT_COIN)
+			if (key != Constants.GIANT_COIN)
 			{
-				zero = new Vector3(1.35f, 1.35f, 0.95f);
+				scale = new Vector3(1.35f, 1.35f, 0.95f);
 			}
-			if (subType == Constants.KIIP_COIN)
+			if (key == Constants.KIIP_COIN)
 			{
 				// Remembers across sessions that a Kiip coin is on the table. The flag is cleared
 				// when the coin is rewarded.
@@ -676,68 +654,59 @@ public class GameStateController : MonoBehaviour
 				PlayerPrefs.Save();
 			}
 			texture = (Texture)Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetImageName());
-			gameObject3 = specialCoinPrefab;
-			text = "SpecialCoins";
+			prefab = specialCoinPrefab;
+			itemTag = "SpecialCoins";
 		}
-		gameObject2 = (GameObject)UnityEngine.Object.Instantiate(gameObject3, position, rotation);
-		gameObject2.tag = text;
-		if (subType == Constants.GIANT_COIN)
+		GameObject restoredItem = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+		restoredItem.tag = itemTag;
+		if (key == Constants.GIANT_COIN)
 		{
-			gameObject2.SendMessage("SetGiantShakeFlag", true);
+			restoredItem.SendMessage("SetGiantShakeFlag", true);
 		}
-		if (zero != Vector3.zero)
+		if (scale != Vector3.zero)
 		{
-			gameObject2.transform.localScale = zero;
+			restoredItem.transform.localScale = scale;
 		}
-		gameObject2.transform.parent = gameObject.transform;
+		restoredItem.transform.parent = parentCoin.transform;
 		// Position comes from the saved transform, but local rotation is always reset to 270
 		// degrees around X under ParentCoin.
 		rotation.eulerAngles = new Vector3(270f, 0f, 0f);
-		gameObject2.transform.localRotation = rotation;
-		object obj;
+		restoredItem.transform.localRotation = rotation;
 		if (texture != null)
 		{
-			gameObject2.GetComponent<Renderer>().material.mainTexture = texture;
-			if (!RuntimeServices.EqualityOperator(specialCoinItem, null) && gameObject2.GetComponent<Renderer>().material.HasProperty("_BumpMap"))
+			restoredItem.GetComponent<Renderer>().material.mainTexture = texture;
+			if (specialCoinItem != null && restoredItem.GetComponent<Renderer>().material.HasProperty("_BumpMap"))
 			{
-				obj = null;
 				// An optional normal map, named like the image with a "_Normal" suffix, is applied
 				// only to special coins whose material has a bump slot.
-				obj = Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetImageName() + "_Normal");
-				if (!RuntimeServices.EqualityOperator(obj, null))
+				UnityEngine.Object normalMap = Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetImageName() + "_Normal");
+				if (normalMap != null)
 				{
-					Material material = gameObject2.GetComponent<Renderer>().material;
-					string propertyName = "_BumpMap";
-					object obj2 = obj;
-					if (!(obj is Texture))
-					{
-						obj2 = RuntimeServices.Coerce(obj2, typeof(Texture));
-					}
-					material.SetTexture(propertyName, (Texture)obj2);
+					restoredItem.GetComponent<Renderer>().material.SetTexture("_BumpMap", (Texture)normalMap);
 				}
 			}
 		}
-		if (RuntimeServices.EqualityOperator(prizeItem, null))
+		if (prizeItem == null)
 		{
-			if (RuntimeServices.EqualityOperator(specialCoinItem, null))
+			if (specialCoinItem == null)
 			{
-				gameObject2.SendMessage("SetTableItem", tableItem);
+				restoredItem.SendMessage("SetTableItem", tableItem);
 			}
 			else
 			{
-				gameObject2.SendMessage("SetTableItem", specialCoinItem);
+				restoredItem.SendMessage("SetTableItem", specialCoinItem);
 			}
 		}
 		else
 		{
-			gameObject2.SendMessage("SetTableItem", prizeItem);
+			restoredItem.SendMessage("SetTableItem", prizeItem);
 		}
 		// The table-state entry is re-pointed at the new object before the saved object is
 		// destroyed. Otherwise the entry would reference a destroyed transform.
-		tableStateItem.SetTransform(gameObject2.transform);
+		tableStateItem.SetTransform(restoredItem.transform);
 		AddTableStateItem(tableStateItem);
 		UnityEngine.Object.Destroy(transform.gameObject);
-		TableItemCollection tableItemCollection = (TableItemCollection)gameObject2.GetComponent("TableItemCollection");
+		TableItemCollection tableItemCollection = (TableItemCollection)restoredItem.GetComponent("TableItemCollection");
 		// Marks the coin's sound as already played, so restored items stay silent when the table
 		// loads.
 		tableItemCollection.isSoundPlayed = true;
@@ -759,21 +728,12 @@ public class GameStateController : MonoBehaviour
 		{
 			coinPrefab = (GameObject)Resources.Load("Prefabs/ObjectPrefabs/coin");
 		}
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(coinsPool);
-		while (enumerator.MoveNext())
+		foreach (DictionaryEntry dictionaryEntry in coinsPool)
 		{
-			DictionaryEntry dictionaryEntry = (DictionaryEntry)enumerator.Current;
-			object value = dictionaryEntry.Value;
-			if (!(value is GameObject))
-			{
-				value = RuntimeServices.Coerce(value, typeof(GameObject));
-			}
-			gameObject = (GameObject)value;
-			UnityRuntimeServices.Update(enumerator, dictionaryEntry);
+			gameObject = (GameObject)dictionaryEntry.Value;
 			// The entry is removed while the pool is being enumerated. The loop breaks right
 			// after, so the enumerator is never advanced past the change.
 			coinsPool.Remove(dictionaryEntry.Key);
-			UnityRuntimeServices.Update(enumerator, dictionaryEntry);
 			gameObject.transform.rotation = coinPrefab.transform.rotation;
 			// Reverses the parking done in AddCoinToPoolAndRelocate: physics on, object active.
 			gameObject.GetComponent<Rigidbody>().useGravity = true;
@@ -787,7 +747,7 @@ public class GameStateController : MonoBehaviour
 			gameObject.transform.parent = parentCoinObject.transform;
 		}
 		// The basic-coin table item is fetched once and cached for all pooled coins.
-		if (RuntimeServices.EqualityOperator(tableItem, null))
+		if (tableItem == null)
 		{
 			tableItem = metaDataController.GetTableItem(Constants.BASIC_COIN);
 		}
@@ -795,11 +755,11 @@ public class GameStateController : MonoBehaviour
 		tableItemCollection.SetTableItem(tableItem);
 		tableItemCollection.isSoundPlayed = false;
 		tableItemCollection.isSliderSoundPlayed = false;
-		float num = UnityEngine.Random.Range(-1f, 1f);
-		float num2 = ((!(num >= 0f)) ? (-1f) : 1f);
-		float num3 = num2 * autoRotationY;
+		float random = UnityEngine.Random.Range(-1f, 1f);
+		float sign = random >= 0f ? 1f : -1f;
+		float rotationY = sign * autoRotationY;
 		Vector3 eulerAngles = gameObject.transform.eulerAngles;
-		eulerAngles.y = num3;
+		eulerAngles.y = rotationY;
 		gameObject.transform.eulerAngles = eulerAngles;
 		gameObject.tag = "Coins";
 		TableStateItem tableStateItem = new TableStateItem();
@@ -857,12 +817,7 @@ public class GameStateController : MonoBehaviour
 		PrizeItem result;
 		if (prizes.Contains(key))
 		{
-			object obj = prizes[key];
-			if (!(obj is PrizeItem))
-			{
-				obj = RuntimeServices.Coerce(obj, typeof(PrizeItem));
-			}
-			result = (PrizeItem)obj;
+			result = (PrizeItem)prizes[key];
 		}
 		else
 		{
@@ -881,71 +836,61 @@ public class GameStateController : MonoBehaviour
 	{
 		Hashtable prizes = gameStateInstance.GetPrizes();
 		PrizeItem prizeItem = null;
-		int num = 0;
-		int num2 = 1;
-		int num3 = 0;
-		bool flag = true;
-		string key = itemId + "," + num2;
+		int count = 0;
+		int candidate = 1;
+		int minimumCount = 0;
+		bool hasFirstSubType = true;
+		string key = itemId + "," + candidate;
 		if (prizes.Contains(key))
 		{
-			object obj = prizes[key];
-			if (!(obj is PrizeItem))
-			{
-				obj = RuntimeServices.Coerce(obj, typeof(PrizeItem));
-			}
-			prizeItem = (PrizeItem)obj;
-			num = prizeItem.GetCount();
-			num3 = num;
+			prizeItem = (PrizeItem)prizes[key];
+			count = prizeItem.GetCount();
+			minimumCount = count;
 		}
 		else
 		{
-			flag = false;
+			hasFirstSubType = false;
 		}
-		if (flag)
+		if (hasFirstSubType)
 		{
 			for (int i = 2; i <= 4; i++)
 			{
 				key = itemId + "," + i;
 				if (prizes.Contains(key))
 				{
-					object obj2 = prizes[key];
-					if (!(obj2 is PrizeItem))
+					prizeItem = (PrizeItem)prizes[key];
+					count = prizeItem.GetCount();
+					if (count < minimumCount)
 					{
-						obj2 = RuntimeServices.Coerce(obj2, typeof(PrizeItem));
-					}
-					prizeItem = (PrizeItem)obj2;
-					num = prizeItem.GetCount();
-					if (num < num3)
-					{
-						num3 = num;
-						num2 = i;
+						minimumCount = count;
+						candidate = i;
 					}
 				}
 				else
 				{
-					num2 = i;
+					candidate = i;
 					break;
 				}
 			}
 		}
-		int num4 = Utility.GenerateRandomNumber(0, 99);
+		int roll = Utility.GenerateRandomNumber(0, 99);
 		int result;
-		if (num4 >= 0 && num4 <= 60)
+		if (roll >= 0 && roll <= 60)
 		{
-			result = num2;
+			result = candidate;
 		}
 		else
 		{
-			int num5 = 0;
+			int otherSubType = 0;
 			while (true)
 			{
-				num5 = Utility.GenerateRandomNumber(1, 4);
-				if (num2 != num5)
+				otherSubType = Utility.GenerateRandomNumber(1, 4);
+				if (candidate != otherSubType)
 				{
 					break;
 				}
 			}
-			result = num5;
+			result = otherSubType;
 		}
 		return result;
 	}
@@ -953,17 +898,9 @@ public class GameStateController : MonoBehaviour
 	public virtual void PrintPrizes()
 	{
 		Hashtable prizes = gameStateInstance.GetPrizes();
-		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(prizes);
-		while (enumerator.MoveNext())
+		foreach (DictionaryEntry dictionaryEntry in prizes)
 		{
-			DictionaryEntry dictionaryEntry = (DictionaryEntry)enumerator.Current;
-			object value = dictionaryEntry.Value;
-			if (!(value is PrizeItem))
-			{
-				value = RuntimeServices.Coerce(value, typeof(PrizeItem));
-			}
-			PrizeItem prizeItem = (PrizeItem)value;
-			UnityRuntimeServices.Update(enumerator, dictionaryEntry);
+			PrizeItem prizeItem = (PrizeItem)dictionaryEntry.Value;
 		}
 	}
 
@@ -997,7 +934,7 @@ public class GameStateController : MonoBehaviour
 	/// </summary>
 	public virtual void UpdatePrizesOnTableHash(string key, int val)
 	{
-		if (RuntimeServices.EqualityOperator(prizesOnTableHash, null))
+		if (prizesOnTableHash == null)
 		{
 			prizesOnTableHash = new Hashtable();
 		}
@@ -1013,7 +950,7 @@ public class GameStateController : MonoBehaviour
 
 	public virtual Hashtable GetPrizesOnTableHash()
 	{
-		if (RuntimeServices.EqualityOperator(prizesOnTableHash, null))
+		if (prizesOnTableHash == null)
 		{
 			prizesOnTableHash = new Hashtable();
 		}
@@ -1097,7 +1034,7 @@ public class GameStateController : MonoBehaviour
 
 	public virtual void IncrementSlotCards(int val)
 	{
-		if (!RuntimeServices.EqualityOperator(gameStateInstance, null))
+		if (gameStateInstance != null)
 		{
 			UserStats userStats = gameStateInstance.GetUserStats();
 			userStats.SetSlotCards(userStats.GetSlotCards() + val);
@@ -1107,7 +1044,7 @@ public class GameStateController : MonoBehaviour
 
 	public virtual void IncrementBtcdDollars(int val)
 	{
-		if (!RuntimeServices.EqualityOperator(gameStateInstance, null))
+		if (gameStateInstance != null)
 		{
 			UserStats userStats = gameStateInstance.GetUserStats();
 			userStats.SetBtcdDollars(userStats.GetBtcdDollars() + val);
@@ -1143,8 +1080,8 @@ public class GameStateController : MonoBehaviour
 		{
 			// The message shows the giant coin's total new payout (base value plus all bonuses),
 			// while only the bonus is stored.
-			int num = userStats.GetDeltaCoinsOnGiant() + rewardAmount + MetaDataController.GetMetaDataController().GetSpecialCoinItem(Constants.GIANT_COIN).GetCoinValue();
-			NotificationCenter.DefaultCenter().PostNotification(this, "ShowPrizeRedemption", StringConstants.CONGRATULATIONS + num + StringConstants.GIANT_COIN_SHOWER);
+			int giantCoinPayout = userStats.GetDeltaCoinsOnGiant() + rewardAmount + MetaDataController.GetMetaDataController().GetSpecialCoinItem(Constants.GIANT_COIN).GetCoinValue();
+			NotificationCenter.DefaultCenter().PostNotification(this, "ShowPrizeRedemption", StringConstants.CONGRATULATIONS + giantCoinPayout + StringConstants.GIANT_COIN_SHOWER);
 			userStats.SetDeltaCoinsOnGiant(userStats.GetDeltaCoinsOnGiant() + rewardAmount);
 		}
 		else if (rewardType == Constants.REWARD_COINS_FOR_SHOWER)
@@ -1170,11 +1107,11 @@ public class GameStateController : MonoBehaviour
 		else if (rewardType == Constants.REWARD_COIN_BANK_LIMIT)
 		{
 			Level level = gameStateInstance.GetCurrentLevelMetaData();
-			int num3 = level.GetRegenLimit() + rewardAmount;
-			level.SetRegenLimit(num3);
+			int regenLimit = level.GetRegenLimit() + rewardAmount;
+			level.SetRegenLimit(regenLimit);
 			gameStateInstance.SetCurrentLevelMetaData(level);
 			NotificationCenter.DefaultCenter().PostNotification(this, "UpdateConfigurations");
-			NotificationCenter.DefaultCenter().PostNotification(this, "ShowPrizeRedemption", StringConstants.CONGRATULATIONS + StringConstants.COIN_BANK_LIMIT_HAVE_INCREASED_TO + num3 + defaultColor + ".");
+			NotificationCenter.DefaultCenter().PostNotification(this, "ShowPrizeRedemption", StringConstants.CONGRATULATIONS + StringConstants.COIN_BANK_LIMIT_HAVE_INCREASED_TO + regenLimit + defaultColor + ".");
 		}
 		else if (rewardType == Constants.REWARD_SIDE_WALL_ACITVATE)
 		{
@@ -1197,18 +1134,18 @@ public class GameStateController : MonoBehaviour
 	/// </summary>
 	public virtual void Convert30BasicCoinsToSilver()
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Coins");
-		int num = (int)Mathf.Round(Constants.BASIC_TO_SILVER_PERCENTAGE * (float)array.Length);
+		GameObject[] coins = GameObject.FindGameObjectsWithTag("Coins");
+		int coinsToConvert = (int)Mathf.Round(Constants.BASIC_TO_SILVER_PERCENTAGE * coins.Length);
 		GameObject gameObject = null;
 		if (specialCoinGenerationController == null)
 		{
 			specialCoinGenerationController = SpecialCoinGenerationController.GetSpecialCoinGenerationController();
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < coinsToConvert; i++)
 		{
-			Vector3 position = array[i].transform.position;
-			Vector3 eulerAngles = array[i].transform.eulerAngles;
-			AddCoinToPoolAndRelocate(array[i]);
+			Vector3 position = coins[i].transform.position;
+			Vector3 eulerAngles = coins[i].transform.eulerAngles;
+			AddCoinToPoolAndRelocate(coins[i]);
 			gameObject = specialCoinGenerationController.GetSpecialCoinFromPool(Constants.SILVER_COIN);
 			gameObject.transform.position = position;
 			gameObject.transform.eulerAngles = eulerAngles;
@@ -1217,12 +1154,7 @@ public class GameStateController : MonoBehaviour
 
 	public virtual void RewardAgainstSpecialCoin(Notification notification)
 	{
-		object obj = notification.data;
-		if (!(obj is string))
-		{
-			obj = RuntimeServices.Coerce(obj, typeof(string));
-		}
-		string key = (string)obj;
+		string key = (string)notification.data;
 		RewardAgainsSpecialCoin(key);
 	}
 
@@ -1292,14 +1224,14 @@ public class GameStateController : MonoBehaviour
 		{
 			// Payout is the giant coin's base value plus any bonus earned through prize
 			// redemptions.
-			int num = specialCoin.GetCoinValue() + GetUserStats().GetDeltaCoinsOnGiant();
+			int payout = specialCoin.GetCoinValue() + GetUserStats().GetDeltaCoinsOnGiant();
 			Debug.Log(" ========================== ");
 			Debug.Log(" ** Going to award Giant Coin ");
 			Debug.Log(" ** Current User stats:  " + GetUserStats().GetCoins());
-			Debug.Log(" ** Updated User stats:  " + num);
+			Debug.Log(" ** Updated User stats:  " + payout);
 			Debug.Log(" ========================== ");
-			NotificationCenter.DefaultCenter().PostNotification(this, "PlayCoinAddAnimation", num);
-			IncrementCoins(num);
+			NotificationCenter.DefaultCenter().PostNotification(this, "PlayCoinAddAnimation", payout);
+			IncrementCoins(payout);
 		}
 	}
 	
@@ -1391,7 +1323,7 @@ public class GameStateController : MonoBehaviour
 	/// </summary>
 	public virtual void ActivateWalls(TableItem ti)
 	{
-		if (RuntimeServices.EqualityOperator(wallTimeEvent, null))
+		if (wallTimeEvent == null)
 		{
 			UserStats userStats = gameStateInstance.GetUserStats();
 			wallTimeEvent = new TimeEvent(gameStateController, "PlayWallsDownAnimation", false, (int)(ti.GetActivationTime() + userStats.GetDeltaSideWallTime()));
@@ -1422,7 +1354,7 @@ public class GameStateController : MonoBehaviour
 			Invoke("HideWallAnimation", 10f);
 			PlayerPrefs.SetInt(Constants.WALL_ANIM, 1);
 		}
-		if (RuntimeServices.EqualityOperator(bucketTimeEvent, null))
+		if (bucketTimeEvent == null)
 		{
 			bucketTimeEvent = new TimeEvent(gameStateController, "ToggleIsBucketCoinActive", false, (int)ti.GetActivationTime());
 		}
@@ -1444,37 +1376,27 @@ public class GameStateController : MonoBehaviour
 	public virtual int GetMinimumPrizeCount(int itemType)
 	{
 		Hashtable prizes = gameStateInstance.GetPrizes();
-		int result = 0;
-		int result2;
+		int minimumCount = 0;
+		int result;
 		if (prizes.Contains(itemType + ",1") && prizes.Contains(itemType + ",2") && prizes.Contains(itemType + ",3") && prizes.Contains(itemType + ",4"))
 		{
-			object obj = prizes[itemType + ",1"];
-			if (!(obj is PrizeItem))
-			{
-				obj = RuntimeServices.Coerce(obj, typeof(PrizeItem));
-			}
-			PrizeItem prizeItem = (PrizeItem)obj;
-			result = prizeItem.GetCount();
+			PrizeItem prizeItem = (PrizeItem)prizes[itemType + ",1"];
+			minimumCount = prizeItem.GetCount();
 			for (int i = 2; i <= 4; i++)
 			{
-				object obj2 = prizes[itemType + "," + i];
-				if (!(obj2 is PrizeItem))
+				prizeItem = (PrizeItem)prizes[itemType + "," + i];
+				if (prizeItem.GetCount() < minimumCount)
 				{
-					obj2 = RuntimeServices.Coerce(obj2, typeof(PrizeItem));
-				}
-				prizeItem = (PrizeItem)obj2;
-				if (prizeItem.GetCount() < result)
-				{
-					result = prizeItem.GetCount();
+					minimumCount = prizeItem.GetCount();
 				}
 			}
-			result2 = result;
+			result = minimumCount;
 		}
 		else
 		{
-			result2 = -1;
+			result = -1;
 		}
-		return result2;
+		return result;
 	}
 
 	public virtual void AwardKiipCoins(int kiipCoins)
@@ -1494,8 +1416,8 @@ public class GameStateController : MonoBehaviour
 		MetaDataController metaDataController = MetaDataController.GetMetaDataController();
 		int coins = metaDataController.GetCoins(pid);
 		IncrementCoins(coins);
-		string obj = StringConstants.CONGRATULATIONS + coins + StringConstants.COINS_ADDITION + ";1";
-		NotificationCenter.DefaultCenter().PostNotification(this, "ShowStatusDialog", obj);
+		string message = StringConstants.CONGRATULATIONS + coins + StringConstants.COINS_ADDITION + ";1";
+		NotificationCenter.DefaultCenter().PostNotification(this, "ShowStatusDialog", message);
 		NotificationCenter.DefaultCenter().PostNotification(this, "PlayInAppSound");
 		NotificationCenter.DefaultCenter().PostNotification(this, "InAppEvent", coins);
 		json gameState = Utility.PrepareGameState();

@@ -129,12 +129,12 @@ public class PrizeGenerationController : MonoBehaviour{
 				Debug.Log("Prize Key Not found: "+key);
 			return;
 		}
-		GameObject prefab1=(GameObject)Resources.Load(Constants.RESOURCE_PATH+prizeitem.GetPrefabPath()+prizeitem.GetPrefabName());
+		GameObject prefab=(GameObject)Resources.Load(Constants.RESOURCE_PATH+prizeitem.GetPrefabPath()+prizeitem.GetPrefabName());
 		
 		// The count is raised before the prefab is instantiated; a missing prefab would leave the
 		// count one too high.
 		gameStateController.IncrementPrizeOnTableCount();
-		generatedItem=(GameObject)Object.Instantiate(prefab1,position,prefab1.transform.rotation);
+		generatedItem=(GameObject)Object.Instantiate(prefab,position,prefab.transform.rotation);
 		generatedItem.tag="Prizes";
 		generatedItem.SendMessage("SetTableItem",prizeitem);
 		generatedItem.GetComponent<Renderer>().material.mainTexture=(Texture)Resources.Load(Constants.RESOURCE_PATH+prizeitem.GetPrefabPath()+prizeitem.GetImageName());
@@ -185,9 +185,7 @@ public class PrizeGenerationController : MonoBehaviour{
 		// Further redeems are blocked for 2 seconds, so repeated taps don't redeem twice.
 		CanRedeemPrize=false;
 		Invoke("AllowRedeem",2.0f);
-		object obj=notification.data;
-		
-		string uniqueID = ((string)obj);
+		string uniqueID = (string)notification.data;
 		
 		NotificationCenter.DefaultCenter().PostNotification(this,"ClosePopups");
 		

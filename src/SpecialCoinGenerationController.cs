@@ -107,34 +107,34 @@ public class SpecialCoinGenerationController : MonoBehaviour
         }
         // Roll 0..99, assuming GenerateRandomNumber's upper bound is inclusive; it is matched
         // against the inclusive bands below, so rolls past the last band spawn nothing.
-        int num = Utility.GenerateRandomNumber(0, 99);
-        if (Constants.DEBUG) Debug.Log("random for special type: " + num);
+        int roll = Utility.GenerateRandomNumber(0, 99);
+        if (Constants.DEBUG) Debug.Log("random for special type: " + roll);
         // The spawn point is re-randomised on each call and stays in the field, so
         // GenerateKiipCoin reuses the last position chosen here.
         this.dozerCenterPoint = new Vector3(Utility.GenerateRandomNumber(-1.3f, 1.3f), 3.45f, Utility.GenerateRandomNumber(-0.7f, 3f));
         // Bands are tested in the same order they are built, so the index here must keep matching
         // the getter used for that index.
-        if (num >= this.coinStartRange[0] && num <= this.coinEndRange[0])
+        if (roll >= this.coinStartRange[0] && roll <= this.coinEndRange[0])
             this.GenerateSpecialCoin(Constants.SILVER_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[1] && num <= this.coinEndRange[1])
+        else if (roll >= this.coinStartRange[1] && roll <= this.coinEndRange[1])
             this.GenerateSpecialCoin(Constants.WALL_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[2] && num <= this.coinEndRange[2])
+        else if (roll >= this.coinStartRange[2] && roll <= this.coinEndRange[2])
             this.GenerateSpecialCoin(Constants.RED_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[3] && num <= this.coinEndRange[3])
+        else if (roll >= this.coinStartRange[3] && roll <= this.coinEndRange[3])
             this.GenerateSpecialCoin(Constants.BUCKET_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[4] && num <= this.coinEndRange[4])
+        else if (roll >= this.coinStartRange[4] && roll <= this.coinEndRange[4])
             this.GenerateSpecialCoin(Constants.SHOWER_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[5] && num <= this.coinEndRange[5])
+        else if (roll >= this.coinStartRange[5] && roll <= this.coinEndRange[5])
             this.GenerateSpecialCoin(Constants.XP30_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[6] && num <= this.coinEndRange[6])
+        else if (roll >= this.coinStartRange[6] && roll <= this.coinEndRange[6])
             this.GenerateSpecialCoin(Constants.XP15_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[7] && num <= this.coinEndRange[7])
+        else if (roll >= this.coinStartRange[7] && roll <= this.coinEndRange[7])
             this.GenerateSpecialCoin(Constants.XP45_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[8] && num <= this.coinEndRange[8])
+        else if (roll >= this.coinStartRange[8] && roll <= this.coinEndRange[8])
             this.GenerateSpecialCoin(Constants.LUCKY_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[9] && num <= this.coinEndRange[9])
+        else if (roll >= this.coinStartRange[9] && roll <= this.coinEndRange[9])
             this.GenerateSpecialCoin(Constants.SLOTS_COIN, this.dozerCenterPoint);
-        else if (num >= this.coinStartRange[10] && num <= this.coinEndRange[10])
+        else if (roll >= this.coinStartRange[10] && roll <= this.coinEndRange[10])
         {
             this.GenerateKiipCoin();
         }
@@ -146,19 +146,18 @@ public class SpecialCoinGenerationController : MonoBehaviour
     private void GenerateKiipCoin()
     {
         if (Constants.DEBUG) Debug.Log("Going TO Generate Kiip Coin");
-        DateTime d = default(DateTime);
         if (PlayerPrefs.HasKey(Constants.KIIP_COIN_TIME))
         {
             // KIIP_COIN_TIME must be a string DateTime.Parse can read; anything else throws here.
-            DateTime dateTime = DateTime.Parse(PlayerPrefs.GetString(Constants.KIIP_COIN_TIME));
-            if (Constants.DEBUG) Debug.Log("last kiip Basket time: " + dateTime);
-            d = Utility.GetTime();
-            if (Constants.DEBUG) Debug.Log("Current time: " + d);
+            DateTime lastKiipTime = DateTime.Parse(PlayerPrefs.GetString(Constants.KIIP_COIN_TIME));
+            if (Constants.DEBUG) Debug.Log("last kiip Basket time: " + lastKiipTime);
+            DateTime now = Utility.GetTime();
+            if (Constants.DEBUG) Debug.Log("Current time: " + now);
             // TotalMinutes is truncated, so 1439.9 minutes gives 1439 and is still too early; 1440
             // is exactly 24 hours.
-            int num = (int)d.Subtract(dateTime).TotalMinutes;
-            if (Constants.DEBUG) Debug.Log("Difference in minutes for kiip generation : " + num);
-            if (num >= 1440)
+            int minutesSinceLastKiip = (int)now.Subtract(lastKiipTime).TotalMinutes;
+            if (Constants.DEBUG) Debug.Log("Difference in minutes for kiip generation : " + minutesSinceLastKiip);
+            if (minutesSinceLastKiip >= 1440)
             {
                 if (PlayerPrefs.GetInt(Constants.IS_KIIP_ON_TABLE) == 0)
                 {
@@ -167,7 +166,7 @@ public class SpecialCoinGenerationController : MonoBehaviour
                     PlayerPrefs.Save();
                 }
             }
-            else if (Constants.DEBUG) Debug.Log("Last kiip redeemed" + num + " minutes ago, wait for 24 hrs to complete");
+            else if (Constants.DEBUG) Debug.Log("Last kiip redeemed" + minutesSinceLastKiip + " minutes ago, wait for 24 hrs to complete");
         }
         else if (PlayerPrefs.GetInt(Constants.IS_KIIP_ON_TABLE) == 0)
         {
@@ -254,22 +253,18 @@ public class SpecialCoinGenerationController : MonoBehaviour
             this.metaDataController = MetaDataController.GetMetaDataController();
         SpecialCoinItem specialCoinItem = this.metaDataController.GetSpecialCoinItem(key);
         GameObject specialCoin;
-        if (RuntimeServices.EqualityOperator(specialCoinItem, null))
+        if (specialCoinItem == null)
         {
             if (Constants.DEBUG) Debug.Log("Special Coin Key Not found: " + key);
             specialCoin = null;
         }
         else
         {
-            object item = specialCoinsPool[key];
-            if (!(item is UnityScript.Lang.Array)) item = RuntimeServices.Coerce(item, typeof(UnityScript.Lang.Array));
-            UnityScript.Lang.Array pooledCoins = (UnityScript.Lang.Array)item;
+            UnityScript.Lang.Array pooledCoins = (UnityScript.Lang.Array)specialCoinsPool[key];
             if (pooledCoins.length > 0)
             {
-                object obj2 = pooledCoins[0];
-                if (!(obj2 is GameObject)) obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
-                gameObject = (GameObject)obj2;
-                ((CollectionBase)pooledCoins).RemoveAt(0);
+                gameObject = (GameObject)pooledCoins[0];
+                pooledCoins.RemoveAt(0);
                 // Reverses what AddSpecialCoinInPool set, so the reused coin falls and collides
                 // again.
                 gameObject.GetComponent<Rigidbody>().useGravity = true;
@@ -280,22 +275,21 @@ public class SpecialCoinGenerationController : MonoBehaviour
             {
                 // Resource path is RESOURCE_PATH + prefab path + name with no separator added, so
                 // the stored parts must carry their own slashes.
-                GameObject gameObject2 = (GameObject)Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetPrefabName());
+                GameObject prefab = (GameObject)Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetPrefabName());
                 if (Constants.DEBUG) Debug.Log("---" + Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetPrefabName());
                 // Created off the table at 200,200,200; the caller moves it into place.
-                gameObject = (GameObject)UnityEngine.Object.Instantiate(gameObject2, new Vector3(200, 200, 200), gameObject2.transform.rotation);
+                gameObject = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(200, 200, 200), prefab.transform.rotation);
                 gameObject.tag = "SpecialCoins";
                 gameObject.SendMessage("SetTableItem", specialCoinItem);
-                Texture texture = null;
-                texture = (Texture)Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetImageName());
+                Texture texture = (Texture)Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetImageName());
                 if (texture != null)
                 {
                     gameObject.GetComponent<Renderer>().material.mainTexture = texture;
                     // An optional normal map named as the image plus "_Normal" is applied only
                     // when the shader has _BumpMap.
-                    UnityEngine.Object obj3 = Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetImageName() + "_Normal");
-                    if (gameObject.GetComponent<Renderer>().material.HasProperty("_BumpMap") && obj3 != null)
-                        gameObject.GetComponent<Renderer>().material.SetTexture("_BumpMap", (Texture)obj3);
+                    UnityEngine.Object normalMap = Resources.Load(Constants.RESOURCE_PATH + specialCoinItem.GetPrefabPath() + specialCoinItem.GetImageName() + "_Normal");
+                    if (gameObject.GetComponent<Renderer>().material.HasProperty("_BumpMap") && normalMap != null)
+                        gameObject.GetComponent<Renderer>().material.SetTexture("_BumpMap", (Texture)normalMap);
                 }
             }
             TableStateItem tableStateItem = new TableStateItem();
@@ -318,9 +312,7 @@ public class SpecialCoinGenerationController : MonoBehaviour
     public virtual void AddSpecialCoinInPool(string key, GameObject specialCoin)
     {
         specialCoin.SetActiveRecursively(false);
-        object item = specialCoinsPool[key];
-        if (!(item is UnityScript.Lang.Array)) item = RuntimeServices.Coerce(item, typeof(UnityScript.Lang.Array));
-        UnityScript.Lang.Array pooledCoins = (UnityScript.Lang.Array)item;
+        UnityScript.Lang.Array pooledCoins = (UnityScript.Lang.Array)specialCoinsPool[key];
         if (pooledCoins.length < 3)
         {
             pooledCoins.Add(specialCoin);
@@ -349,38 +341,38 @@ public class SpecialCoinGenerationController : MonoBehaviour
         RaycastHit hit = default(RaycastHit);
         // The direction vector's length does not limit Raycast, so "distance" does not bound these
         // casts; range is unlimited.
-        if (Physics.Raycast(generatedItem.transform.position, Vector3.right * distance, out hit) && !RuntimeServices.EqualityOperator(hit, null) && (bool)hit.rigidbody)
+        if (Physics.Raycast(generatedItem.transform.position, Vector3.right * distance, out hit) && (bool)hit.rigidbody)
         {
             hit.rigidbody.AddExplosionForce(force, generatedItem.transform.position, radius, upwardsModifier, ForceMode.Impulse);
             generatedItem.GetComponent<Rigidbody>().AddExplosionForce(7 * hit.rigidbody.mass, hit.transform.position, 3, 2.5f);
         }
-        if (Physics.Raycast(generatedItem.transform.position, Vector3.left * distance, out hit) && !RuntimeServices.EqualityOperator(hit, null) && (bool)hit.rigidbody)
+        if (Physics.Raycast(generatedItem.transform.position, Vector3.left * distance, out hit) && (bool)hit.rigidbody)
         {
             hit.rigidbody.AddExplosionForce(force, generatedItem.transform.position, radius, upwardsModifier, ForceMode.Impulse);
             generatedItem.GetComponent<Rigidbody>().AddExplosionForce(7 * hit.rigidbody.mass, hit.transform.position, 3, 2.5f);
         }
-        if (Physics.Raycast(generatedItem.transform.position, Vector3.forward * distance, out hit) && !RuntimeServices.EqualityOperator(hit, null) && (bool)hit.rigidbody)
+        if (Physics.Raycast(generatedItem.transform.position, Vector3.forward * distance, out hit) && (bool)hit.rigidbody)
         {
             hit.rigidbody.AddExplosionForce(force, generatedItem.transform.position, radius, upwardsModifier, ForceMode.Impulse);
             generatedItem.GetComponent<Rigidbody>().AddExplosionForce(7 * hit.rigidbody.mass, hit.transform.position, 3, 2.5f);
         }
-        if (Physics.Raycast(generatedItem.transform.position, Vector3.back * distance, out hit) && !RuntimeServices.EqualityOperator(hit, null) && (bool)hit.rigidbody)
+        if (Physics.Raycast(generatedItem.transform.position, Vector3.back * distance, out hit) && (bool)hit.rigidbody)
         {
             hit.rigidbody.AddExplosionForce(force, generatedItem.transform.position, radius, upwardsModifier, ForceMode.Impulse);
             generatedItem.GetComponent<Rigidbody>().AddExplosionForce(7 * hit.rigidbody.mass, hit.transform.position, 3, 2.5f);
         }
         // The forward and back probes also use localScale.x, treating the coin as round.
         if (Physics.Raycast(generatedItem.transform.position + new Vector3(generatedItem.transform.localScale.x / 4, 0, 0), Vector3.up * 0.4f, out hit) &&
-            !RuntimeServices.EqualityOperator(hit, null) && (bool)hit.rigidbody)
+            (bool)hit.rigidbody)
             hit.rigidbody.AddForce(Vector3.right * (5), ForceMode.Impulse);
         if (Physics.Raycast(generatedItem.transform.position - new Vector3(generatedItem.transform.localScale.x / 4, 0, 0), Vector3.up * 0.4f, out hit) &&
-            !RuntimeServices.EqualityOperator(hit, null) && (bool)hit.rigidbody)
+            (bool)hit.rigidbody)
             hit.rigidbody.AddForce(Vector3.left * (5), ForceMode.Impulse);
         if (Physics.Raycast(generatedItem.transform.position + new Vector3(0, 0, generatedItem.transform.localScale.x / 4), Vector3.up * 0.4f, out hit) &&
-            !RuntimeServices.EqualityOperator(hit, null) && (bool)hit.rigidbody)
+            (bool)hit.rigidbody)
             hit.rigidbody.AddForce(Vector3.forward * (5), ForceMode.Impulse);
         if (Physics.Raycast(generatedItem.transform.position - new Vector3(0, 0, generatedItem.transform.localScale.x / 4), Vector3.up * 0.4f, out hit) &&
-            !RuntimeServices.EqualityOperator(hit, null) && (bool)hit.rigidbody)
+            (bool)hit.rigidbody)
             hit.rigidbody.AddForce(Vector3.back * (5), ForceMode.Impulse);
     }
 
