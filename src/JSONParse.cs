@@ -9,7 +9,7 @@ using System.Text.Json;
 /// </summary>
 public class JSONParse
 {
-	public static json ce(string text)
+	public static json Parse(string text)
 	{
 		using (JsonDocument document = JsonDocument.Parse(text))
 		{

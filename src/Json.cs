@@ -29,11 +29,11 @@ public partial class json
     /// Always throws, with the offending value's text appended so the message shows where it
     /// failed.
     /// </summary>
-    private static void error(json json0, string msg)
+    private static void error(json value, string msg)
     {
-        if (json0 != null)
+        if (value != null)
         {
-            msg += "\n" + json0.toString();
+            msg += "\n" + value.toString();
         }
         throw new Exception("json error -- " + msg);
     }
@@ -42,7 +42,7 @@ public partial class json
 
     public static json fromString(string s)
     {
-        return JSONParse.ce(s);
+        return JSONParse.Parse(s);
     }
 
     /// <summary>
@@ -152,9 +152,9 @@ public partial class json
 	/// </summary>
 	public virtual json _push(json val)
 	{
-		UnityScript.Lang.Array simpleJson = new UnityScript.Lang.Array( values );
-		simpleJson.push( val ); 
-		values = (json[]) simpleJson.ToBuiltin(typeof(json));
+		UnityScript.Lang.Array valueList = new UnityScript.Lang.Array( values );
+		valueList.push( val ); 
+		values = (json[]) valueList.ToBuiltin(typeof(json));
 		return this;
 	}
 
@@ -196,12 +196,12 @@ public partial class json
                 }
             }
             //* push
-            UnityScript.Lang.Array simpleJsonKeys = new UnityScript.Lang.Array( keys );
-            UnityScript.Lang.Array simpleJsonValues = new UnityScript.Lang.Array( values );
-            simpleJsonKeys.push( key );
-            simpleJsonValues.push( value ); 
-            keys = (string[]) simpleJsonKeys.ToBuiltin(typeof(string));
-            values = (json[]) simpleJsonValues.ToBuiltin(typeof(json));
+            UnityScript.Lang.Array keyList = new UnityScript.Lang.Array( keys );
+            UnityScript.Lang.Array valueList = new UnityScript.Lang.Array( values );
+            keyList.push( key );
+            valueList.push( value ); 
+            keys = (string[]) keyList.ToBuiltin(typeof(string));
+            values = (json[]) valueList.ToBuiltin(typeof(json));
         }
         else error(this, "_set called on non-object");
         return this;

@@ -327,8 +327,8 @@ public class NetworkHandler : MonoBehaviour
 		requestJson._set("label",json._number(1));
 		requestJson._set("versionNumber",json._number(2));
 		requestJson._set("facebookId",json._string("YOUR_FACEBOOK_APP_ID"));
-		string styleGameCenter1 = string.Empty;
-		requestJson._set("gameCenterId",json._string(styleGameCenter1));
+		string gameCenterId = string.Empty;
+		requestJson._set("gameCenterId",json._string(gameCenterId));
 		requestJson._set("deviceType",json._string(SystemInfo.deviceModel));
 		string osVersion = SystemInfo.operatingSystem;
 		string ov = osVersion.Trim();
@@ -338,14 +338,14 @@ public class NetworkHandler : MonoBehaviour
 		{
 			requestJson._set("osVersion", json._string(ov));
 		}
-		json json2 = json._object();
+		json bodyParams = json._object();
 		string jsonString = gameState.stringify();
 		// The game state is sent twice: escaped inside bodyParams, and unescaped together with the
 		// send time as the input to requestHash. Changing one form without the other breaks the
 		// hash the server checks.
 		string requestData = jsonString.Replace("\"","\\\"");
 		
-		json2._set("gameState", json._string(requestData));
+		bodyParams._set("gameState", json._string(requestData));
 
 		
 		// The hash covers the state text followed directly by the time, e.g. state "{}" at time
@@ -355,7 +355,7 @@ public class NetworkHandler : MonoBehaviour
 		string requestHash = Utility.SHA1_Sum(jsoninput);
 		requestJson._set("requestTime",sendTime);
 		requestJson._set("requestHash",requestHash);
-		requestJson._set("bodyParams",json2);
+		requestJson._set("bodyParams",bodyParams);
 		string param = "{\"method\":\"saveGameStats\",\"gameType\":\"" + Utility.GetGameType() + "\",\"deviceId\":" + deviceId + "} ";
 		string postData = requestJson.stringify();				
 		

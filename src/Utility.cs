@@ -374,9 +374,9 @@ public static json PrepareGameState(){
 			{
 				string[] gameTypeArray = Constants.ANDROID_PACKAGE_NAME.Split(new char[] { '.' });
 
-				string gameType1 = gameTypeArray[gameTypeArray.Length - 1];
+				string gameType = gameTypeArray[gameTypeArray.Length - 1];
 
-				GameConfiguration.gameType = gameType1;
+				GameConfiguration.gameType = gameType;
 			}
 			if(Constants.DEBUG)Debug.Log("GameType ===== " + GameConfiguration.gameType);
 			return GameConfiguration.gameType;
