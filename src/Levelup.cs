@@ -84,8 +84,7 @@ public class Levelup : MonoBehaviour
 		HUDScript.isAnyWindowOpen = true;
 		HUD.gameObject.SetActive(false);
         levelUpPaenl.gameObject.SetActive(true);
-		var _notification = notification.data;
-		var type = (_notification is string) ? (string)_notification : Convert.ToString(_notification);
+		var type = (notification.data is string) ? (string)notification.data : Convert.ToString(notification.data);
 		// Stores the reward type; HideLevelUp resets it to empty after posting the reward.
 		PlayerPrefs.SetString(Constants.SHOW_LEVEL_UP, type);
 		// Set all coin sprites to false

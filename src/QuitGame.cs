@@ -204,8 +204,7 @@ public class QuitGame : MonoBehaviour {
 
         prizeItems.Sort();
         prizeItemsHash = GameStateController.GetGameStateController().GetPrizes();
-        var ForLoopSize = prizeItems.Count;
-        for (int i = 0; i < ForLoopSize; i++) {
+        for (int i = 0; i < prizeItems.Count; i++) {
             count = 0;
             for (int j = 1; j < 5; j++) {
                 if (prizeItemsHash.Contains(prizeItems[i].ToString() + "," + j)) {

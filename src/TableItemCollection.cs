@@ -291,8 +291,7 @@ public class TableItemCollection : MonoBehaviour {
         }
 
         this.prizes = this.gameStateController.GetPrizes();
-        var ForLoopSize = this.prizeArray.Count;
-        for (int i = 0; i < ForLoopSize; i++) {
+        for (int i = 0; i < this.prizeArray.Count; i++) {
             count = 0;
             for (int j = 1; j < 5; j++) {
                 if (this.prizes.Contains(this.prizeArray[i].ToString() + "," + j)) {
